@@ -1,0 +1,17 @@
+using Avalonia.Markup.Xaml;
+using Solribex.Apresentacao.Avalonia.Preview;
+using Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao.Dados;
+using Solribex.Maquina.Cadastro.ServicoAplicacao.DominioControlador.ModuloNavegacao.TiposControlador;
+
+namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Apresentacao.Dados
+{
+    public partial class ApresentacaoListaDeAlarmes : UserControl<ModeloApresentacaoListaDeAlarmes, IdentidadeTipoControladorNavegacao, Void>
+    {
+        #region Constructors
+        public ApresentacaoListaDeAlarmes()
+        {
+            InitializeComponent(true);
+        }
+        #endregion
+    }
+}

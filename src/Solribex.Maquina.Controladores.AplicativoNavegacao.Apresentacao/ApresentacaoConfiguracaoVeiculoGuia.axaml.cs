@@ -14,21 +14,31 @@ using Solribex.Apresentacao.Avalonia.PopUp.DialogHostComp;
 using Solribex.Apresentacao.Mapa3DLight.Avalonia;
 using Solribex.Framework.Infraestrutura;
 using Solribex.Infraestrutura.Dependency;
-using Solribex.Maquina.Cadastro.ModeloAplicacao.DominioControlador.Controladores;
 using Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao;
 using Solribex.Maquina.Controladores.ControladorNavegacao.Apresentacao;
 using Solribex.Maquina.Controladores.ControladorNavegacao.ModeloApresentacao;
 using Solribex.Maquina.Controladores.ControladorNavegacao.ModeloApresentacao.Controladores;
-using Solribex.Maquina.Mensagens.Cadastro;
-using Solribex.Maquina.Mensagens.Eventos;
-using Solribex.Maquina.Mensagens.Telemetria.EventosControlador;
-using Solribex.Maquina.Mensagens.Telemetria.EventosVeiculo;
 using Solribex.Mapa.Mensagens.Mapas.Dados;
 
 namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Apresentacao
 {
     public partial class ApresentacaoConfiguracaoVeiculoGuia : Solribex.Apresentacao.Avalonia.Preview.UserControl<ModeloApresentacaoConfiguracaoVeiculoGuia, Void, Void>, INotifyPropertyChanged
     {
+        public static readonly StyledProperty<bool> MenuDireitaVisivelProperty =
+            AvaloniaProperty.Register<ApresentacaoConfiguracaoVeiculoGuia, bool>(nameof(MenuDireitaVisivel));
+
+        public ApresentacaoConfiguracaoVeiculoGuia()
+        {
+            Resources["PopUpImportarArquivos"] = new Avalonia.Controls.Templates.FuncDataTemplate<object>((_, _) => CriarConteudoImportarArquivos());
+            InitializeComponent();
+        }
+
+        public bool MenuDireitaVisivel
+        {
+            get => GetValue(MenuDireitaVisivelProperty);
+            set => SetValue(MenuDireitaVisivelProperty, value);
+        }
+
         protected override void OnApresentacaoLocalizada()
         {
             base.OnApresentacaoLocalizada();

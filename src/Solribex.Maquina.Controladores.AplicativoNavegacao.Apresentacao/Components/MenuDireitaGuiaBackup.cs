@@ -34,6 +34,9 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Apresentacao.Compon
         public static readonly StyledProperty<ICommand> ComandoRealinharCentroProperty = AvaloniaProperty.Register<MenuDireitaGuiaBackup, ICommand>(nameof(ComandoRealinharCentro));
         public static readonly StyledProperty<ICommand> ComandoRealinharDireitaProperty = AvaloniaProperty.Register<MenuDireitaGuiaBackup, ICommand>(nameof(ComandoRealinharDireita));
         public static readonly StyledProperty<ICommand> ComandoRealinharZeroProperty = AvaloniaProperty.Register<MenuDireitaGuiaBackup, ICommand>(nameof(ComandoRealinharZero));
+        public static readonly StyledProperty<bool> BotaoRealinharHitTestVisibleProperty = AvaloniaProperty.Register<MenuDireitaGuiaBackup, bool>(nameof(BotaoRealinharHitTestVisible), true);
+        public static readonly StyledProperty<bool> MenuDireitaEnabledProperty = AvaloniaProperty.Register<MenuDireitaGuiaBackup, bool>(nameof(MenuDireitaEnabled), true);
+        public static readonly RoutedEvent<RoutedEventArgs> RealinharShownEvent = RoutedEvent.Register<MenuDireitaGuiaBackup, RoutedEventArgs>(nameof(RealinharShown), RoutingStrategies.Bubble);
         public static readonly StyledProperty<ModeloControladorVeiculoGenerico> ModeloControladorVeiculoProperty = AvaloniaProperty.Register<MenuDireitaGuiaBackup, ModeloControladorVeiculoGenerico>(nameof(ModeloControladorVeiculo));      
 
         private readonly ObservableCollection<BotaoBarraInfo3D> botoesMenuDireita = new ObservableCollection<BotaoBarraInfo3D>();
@@ -209,6 +212,24 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Apresentacao.Compon
             set => SetValue(MenuDireitaVisibleProperty, value);
         }
 
+        public bool BotaoRealinharHitTestVisible
+        {
+            get => GetValue(BotaoRealinharHitTestVisibleProperty);
+            set => SetValue(BotaoRealinharHitTestVisibleProperty, value);
+        }
+
+        public bool MenuDireitaEnabled
+        {
+            get => GetValue(MenuDireitaEnabledProperty);
+            set => SetValue(MenuDireitaEnabledProperty, value);
+        }
+
+        public event EventHandler<RoutedEventArgs> RealinharShown
+        {
+            add => AddHandler(RealinharShownEvent, value);
+            remove => RemoveHandler(RealinharShownEvent, value);
+        }
+
         public bool MenuRealinharVisible
         {
             get => GetValue(MenuRealinharVisibleProperty);
@@ -272,6 +293,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Apresentacao.Compon
         {
             MenuRealinharVisible = true;
             RestarCloseTimer();
+            RaiseEvent(new RoutedEventArgs(RealinharShownEvent));
         }
 
         private void FuncaoComandoFecharRealinhar()
@@ -398,7 +420,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Apresentacao.Compon
             BotoesShownMenuDireita.Clear();
             BotoesShownMenuDireita.Add(botoesMenuDireita[menuDireitoIndexDictionary["MarcarBandeira"]]);
             BotoesShownMenuDireita.Add(botoesMenuDireita[menuDireitoIndexDictionary["None"]]);
-            BotoesShownMenuDireita.Add(ModeloControladorVeiculo.ControlBandeira.ExibirImagemBandeira ? botoesMenuDireita[menuDireitoIndexDictionary["OcultarBandeira"]] : botoesMenuDireita[menuDireitoIndexDictionary["MostrarBandeira"]]);
+            BotoesShownMenuDireita.Add(ModeloControladorVeiculo.ControlBandeira.ExibirImagemBandeira ? botoesMenuDireita[menuDireitoIndexDictionary["MostrarBandeira"]] : botoesMenuDireita[menuDireitoIndexDictionary["OcultarBandeira"]]);
             BotoesShownMenuDireita.Add(botoesMenuDireita[menuDireitoIndexDictionary["VoltarMenuPrincipal"]]);
 
             if (ModeloControladorVeiculo.ControlBandeira.BandeiraCriada)

@@ -1,0 +1,36 @@
+// Stand-in for the maker's map messages (Solribex.Mapa.Mensagens.Mapas.Dados): points of the map surface, geographic
+// points and the WGS84 measures that turn one into the other (metres per degree, plate carrée).
+using System;
+
+namespace Solribex.Mapa.Mensagens.Mapas.Dados
+{
+    /// <summary>Ponto da superfície do mapa, em metros (X para leste, Y para norte).</summary>
+    public sealed record PontoMapa(double X, double Y)
+    {
+        public double DistanciaAte(PontoMapa outro) => Math.Sqrt(Math.Pow(outro.X - X, 2) + Math.Pow(outro.Y - Y, 2));
+
+        public static PontoGeografico operator /(PontoMapa ponto, MedidasMundial medidas) =>
+            new(ponto.X / medidas.MetrosPorGrauLongitude, ponto.Y / medidas.MetrosPorGrauLatitude);
+    }
+
+    /// <summary>Ponto geográfico, em graus.</summary>
+    public sealed record PontoGeografico(double Longitude, double Latitude)
+    {
+        public static PontoMapa operator *(PontoGeografico ponto, MedidasMundial medidas) =>
+            new(ponto.Longitude * medidas.MetrosPorGrauLongitude, ponto.Latitude * medidas.MetrosPorGrauLatitude);
+    }
+
+    /// <summary>Metros por grau de longitude e de latitude.</summary>
+    public sealed record MedidasMundial(double MetrosPorGrauLongitude, double MetrosPorGrauLatitude);
+
+    public sealed class Datum
+    {
+        private Datum(double semiEixoMaior) =>
+            MedidasMundial = new MedidasMundial(semiEixoMaior * Math.PI / 180, semiEixoMaior * Math.PI / 180);
+
+        /// <summary>WGS84: semi-eixo maior de 6 378 137 m.</summary>
+        public static Datum Wgs84 { get; } = new(6378137.0);
+
+        public MedidasMundial MedidasMundial { get; }
+    }
+}

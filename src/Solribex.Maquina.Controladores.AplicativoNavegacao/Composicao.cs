@@ -51,6 +51,8 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao
             if (File.Exists(configuracao.ArquivoTelemetria))
                 provedor.GetRequiredService<DispositivoControladorNavegacao>().Iniciar(configuracao.ArquivoTelemetria, configuracao.IntervaloAmostras);
             navegador.Abrir(configuracao.TelaInicial, IdentidadeTipoControladorNavegacao.Guia);
+            using var logger = provedor.GetRequiredService<ILogger>();
+            logger.Informacao($"Iniciado na tela {configuracao.TelaInicial}, telemetria {configuracao.ArquivoTelemetria}");
             return janela;
         }
     }

@@ -23,8 +23,11 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
         public static readonly DateTime Inicio = new(2026, 12, 10, 8, 0, 0);
         private const double GrausPorMetro = 1 / 111319.490793;
 
+        static Terminal() => System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+
         public Terminal(TelaAplicativo tela = TelaAplicativo.Guia, Action<IServiceCollection>? substituir = null)
         {
+            System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
             ArquivoLog = Path.Combine(Path.GetTempPath(), $"navegacao-{Guid.NewGuid():N}", "navegacao.log");
             Directory.CreateDirectory(Path.GetDirectoryName(ArquivoLog)!);
             Provedor = Composicao.Criar(new ModeloConfiguracaoAplicativoNavegacao { TelaInicial = tela, ArquivoLog = ArquivoLog }, substituir);
@@ -54,6 +57,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
 
         public void Processar()
         {
+            AvaloniaHeadlessPlatform.ForceRenderTimerTick();
             Dispatcher.UIThread.RunJobs();
             Janela.UpdateLayout();
             Dispatcher.UIThread.RunJobs();
@@ -72,6 +76,27 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
         }
 
         public void Clicar(string nome) => Clicar(Achar<Control>(nome));
+
+        /// <summary>O botão do menu direito com esse nome de função.</summary>
+        public Button Botao(string nomeBotao) => Janela.GetVisualDescendantsOf<Button>().First(b => nomeBotao.Equals(b.Tag));
+
+        public Solribex.Apresentacao.Avalonia.PopUp.DialogHostComp.DialogHost Host(string identificador) =>
+            Janela.GetVisualDescendantsOf<Solribex.Apresentacao.Avalonia.PopUp.DialogHostComp.DialogHost>().First(h => h.Identifier == identificador);
+
+        public System.Collections.Generic.List<string?> Textos() =>
+            Janela.GetVisualDescendantsOf<TextBlock>().Where(t => t.IsEffectivelyVisible).Select(t => t.Text).ToList();
+
+        /// <summary>Processa até a condição valer (temporizadores e tarefas em curso), no máximo alguns segundos.</summary>
+        public void Esperar(Func<bool> condicao, int segundos = 8)
+        {
+            var limite = DateTime.Now.AddSeconds(segundos);
+            while (!condicao() && DateTime.Now < limite)
+            {
+                Processar();
+                System.Threading.Thread.Sleep(20);
+            }
+            Processar();
+        }
     }
 
     internal static class Visuais

@@ -11,6 +11,7 @@ using Avalonia.Media.Immutable;
 using Avalonia.Media.Imaging;
 using Avalonia.Platform;
 using Solribex.Apresentacao.Avalonia.Buttons;
+using Solribex.Apresentacao.Avalonia.PopUp.DialogHostComp;
 using Solribex.Apresentacao.Avalonia.Preview;
 using Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao;
 using Solribex.Maquina.Controladores.ControladorNavegacao.ModeloApresentacao;
@@ -83,7 +84,7 @@ public partial class ApresentacaoConfiguracaoVeiculoGuia
                     {
                         [!Button.CommandProperty] = new Binding("CloseDialogCommand")
                         {
-                            ElementName = "ImportarArquivosPopUp"
+                            RelativeSource = new RelativeSource(RelativeSourceMode.FindAncestor) { AncestorType = typeof(DialogHost) }
                         },
                         [Grid.ColumnProperty] = 0,
                         [Grid.ColumnSpanProperty] = 3,

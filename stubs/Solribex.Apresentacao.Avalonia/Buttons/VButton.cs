@@ -1,168 +1,137 @@
-// Stand-in for the maker's control library (Solribex.Apresentacao.Avalonia): button with text, one icon and normal/pressed colours.
-using System;
-using Avalonia;
-using Avalonia.Controls;
-using Avalonia.Layout;
-using Avalonia.Media;
-using Solribex.Apresentacao.Avalonia.Comum;
+// Stand-in for the maker's control library (Solribex.Apresentacao.Avalonia): buttons with the maker's V… look (text/icon, normal/pressed, checked/unchecked).
+namespace Solribex.Apresentacao.Avalonia.Buttons;
 
-namespace Solribex.Apresentacao.Avalonia.Buttons
+public class VButton : Button
 {
-    public class VButton : Button
+    public static readonly StyledProperty<Geometry?> VNormalIconOneProperty = Aux.Prop<VButton, Geometry?>(nameof(VNormalIconOne));
+    public static readonly StyledProperty<Geometry?> VPressedIconOneProperty = Aux.Prop<VButton, Geometry?>(nameof(VPressedIconOne));
+
+    PathIcon icone = new() { Name = "IconeVButton", IsVisible = false };
+    TextBlock texto = new() { Name = "TextoVButton", IsVisible = false, TextWrapping = TextWrapping.Wrap, TextAlignment = TextAlignment.Center };
+
+    public VButton() { Content = new StackPanel { Orientation = Orientation.Horizontal, Spacing = 8, Children = { icone, texto } }; AtualizarConteudo(); }
+
+    protected override Type StyleKeyOverride => typeof(Button);
+
+    public Geometry? VNormalIconOne { get => GetValue(VNormalIconOneProperty); set => SetValue(VNormalIconOneProperty, value); }
+    public Geometry? VPressedIconOne { get => GetValue(VPressedIconOneProperty); set => SetValue(VPressedIconOneProperty, value); }
+    public string? VText { get; set; }
+    public IBrush? VNormalBackground { get; set; }
+    public IBrush? VPressedBackground { get; set; }
+    public IBrush? VNormalForeground { get; set; }
+    public IBrush? VPressedForeground { get; set; }
+    public IBrush? VNormalBorderBrush { get; set; }
+    public IBrush? VPressedBorderBrush { get; set; }
+    public IBrush? VIconNormalForeground { get; set; }
+    public IBrush? VIconPressedForeground { get; set; }
+    public Thickness VBorderThickness { get => BorderThickness; set { if (value != default) BorderThickness = value; } }
+    public CornerRadius VCornerRadius { get => CornerRadius; set { if (value != default) CornerRadius = value; } }
+    public Thickness VPadding { get => Padding; set { if (value != default) Padding = value; } }
+    public double VFontSize { get; set; } = 14;
+    public FontWeight VFontWeight { get; set; } = FontWeight.Normal;
+    public double VIconOneWidth { get; set; } = 24;
+    public double VIconOneHeight { get; set; } = 24;
+    public HorizontalAlignment VImageOneHorizontalAlignment { get; set; } = HorizontalAlignment.Center;
+    public VerticalAlignment VImageOneVerticalAlignment { get; set; } = VerticalAlignment.Center;
+    public HorizontalAlignment VTextHorizontalAlignment { get; set; } = HorizontalAlignment.Center;
+    public VerticalAlignment VTextVerticalAlignment { get; set; } = VerticalAlignment.Center;
+
+    protected override void OnInitialized()
     {
-        public static readonly StyledProperty<string?> VTextProperty =
-            AvaloniaProperty.Register<VButton, string?>(nameof(VText));
-        public static readonly StyledProperty<Geometry?> VNormalIconOneProperty =
-            AvaloniaProperty.Register<VButton, Geometry?>(nameof(VNormalIconOne));
-        public static readonly StyledProperty<Geometry?> VPressedIconOneProperty =
-            AvaloniaProperty.Register<VButton, Geometry?>(nameof(VPressedIconOne));
-        public static readonly StyledProperty<IBrush?> VNormalBackgroundProperty =
-            AvaloniaProperty.Register<VButton, IBrush?>(nameof(VNormalBackground));
-        public static readonly StyledProperty<IBrush?> VPressedBackgroundProperty =
-            AvaloniaProperty.Register<VButton, IBrush?>(nameof(VPressedBackground));
-        public static readonly StyledProperty<IBrush?> VNormalForegroundProperty =
-            AvaloniaProperty.Register<VButton, IBrush?>(nameof(VNormalForeground));
-        public static readonly StyledProperty<IBrush?> VPressedForegroundProperty =
-            AvaloniaProperty.Register<VButton, IBrush?>(nameof(VPressedForeground));
-        public static readonly StyledProperty<IBrush?> VNormalBorderBrushProperty =
-            AvaloniaProperty.Register<VButton, IBrush?>(nameof(VNormalBorderBrush));
-        public static readonly StyledProperty<IBrush?> VPressedBorderBrushProperty =
-            AvaloniaProperty.Register<VButton, IBrush?>(nameof(VPressedBorderBrush));
-        public static readonly StyledProperty<IBrush?> VIconNormalForegroundProperty =
-            AvaloniaProperty.Register<VButton, IBrush?>(nameof(VIconNormalForeground));
-        public static readonly StyledProperty<IBrush?> VIconPressedForegroundProperty =
-            AvaloniaProperty.Register<VButton, IBrush?>(nameof(VIconPressedForeground));
-        public static readonly StyledProperty<Thickness> VBorderThicknessProperty =
-            AvaloniaProperty.Register<VButton, Thickness>(nameof(VBorderThickness));
-        public static readonly StyledProperty<CornerRadius> VCornerRadiusProperty =
-            AvaloniaProperty.Register<VButton, CornerRadius>(nameof(VCornerRadius));
-        public static readonly StyledProperty<Thickness> VPaddingProperty =
-            AvaloniaProperty.Register<VButton, Thickness>(nameof(VPadding));
-        public static readonly StyledProperty<double> VFontSizeProperty =
-            AvaloniaProperty.Register<VButton, double>(nameof(VFontSize), 14);
-        public static readonly StyledProperty<FontWeight> VFontWeightProperty =
-            AvaloniaProperty.Register<VButton, FontWeight>(nameof(VFontWeight), FontWeight.Normal);
-        public static readonly StyledProperty<double> VIconOneWidthProperty =
-            AvaloniaProperty.Register<VButton, double>(nameof(VIconOneWidth), 24);
-        public static readonly StyledProperty<double> VIconOneHeightProperty =
-            AvaloniaProperty.Register<VButton, double>(nameof(VIconOneHeight), 24);
-        public static readonly StyledProperty<HorizontalAlignment> VImageOneHorizontalAlignmentProperty =
-            AvaloniaProperty.Register<VButton, HorizontalAlignment>(nameof(VImageOneHorizontalAlignment), HorizontalAlignment.Center);
-        public static readonly StyledProperty<VerticalAlignment> VImageOneVerticalAlignmentProperty =
-            AvaloniaProperty.Register<VButton, VerticalAlignment>(nameof(VImageOneVerticalAlignment), VerticalAlignment.Center);
-        public static readonly StyledProperty<HorizontalAlignment> VTextHorizontalAlignmentProperty =
-            AvaloniaProperty.Register<VButton, HorizontalAlignment>(nameof(VTextHorizontalAlignment), HorizontalAlignment.Center);
-        public static readonly StyledProperty<VerticalAlignment> VTextVerticalAlignmentProperty =
-            AvaloniaProperty.Register<VButton, VerticalAlignment>(nameof(VTextVerticalAlignment), VerticalAlignment.Center);
-
-        private readonly PathIcon icone = new() { IsVisible = false };
-        private readonly TextBlock texto = new() { IsVisible = false, TextWrapping = TextWrapping.Wrap, TextAlignment = TextAlignment.Center };
-
-        public VButton()
+        base.OnInitialized();
+        foreach (var (p, normal, premido) in new[] { (BackgroundProperty, VNormalBackground, VPressedBackground),
+                     (ForegroundProperty, VNormalForeground, VPressedForeground), (BorderBrushProperty, VNormalBorderBrush, VPressedBorderBrush) })
         {
-            icone.Name = "IconeVButton";
-            texto.Name = "TextoVButton";
-            Content = new StackPanel
-            {
-                Orientation = Orientation.Horizontal,
-                Spacing = 8,
-                Children = { icone, texto }
-            };
-            AtualizarCores();
-            AtualizarConteudo();
+            this.Por(p, normal);
+            this.Recurso($"Button{p.Name}PointerOver", normal);
+            this.Recurso($"Button{p.Name}Pressed", premido ?? normal);
         }
+        AtualizarConteudo();
+    }
 
-        protected override Type StyleKeyOverride => typeof(Button);
+    protected override void OnPropertyChanged(AvaloniaPropertyChangedEventArgs e)
+    {
+        base.OnPropertyChanged(e);
+        if (e.Property == IsPressedProperty || e.Property.OwnerType == typeof(VButton)) AtualizarConteudo();
+    }
 
-        public string? VText { get => GetValue(VTextProperty); set => SetValue(VTextProperty, value); }
-        public Geometry? VNormalIconOne { get => GetValue(VNormalIconOneProperty); set => SetValue(VNormalIconOneProperty, value); }
-        public Geometry? VPressedIconOne { get => GetValue(VPressedIconOneProperty); set => SetValue(VPressedIconOneProperty, value); }
-        public IBrush? VNormalBackground { get => GetValue(VNormalBackgroundProperty); set => SetValue(VNormalBackgroundProperty, value); }
-        public IBrush? VPressedBackground { get => GetValue(VPressedBackgroundProperty); set => SetValue(VPressedBackgroundProperty, value); }
-        public IBrush? VNormalForeground { get => GetValue(VNormalForegroundProperty); set => SetValue(VNormalForegroundProperty, value); }
-        public IBrush? VPressedForeground { get => GetValue(VPressedForegroundProperty); set => SetValue(VPressedForegroundProperty, value); }
-        public IBrush? VNormalBorderBrush { get => GetValue(VNormalBorderBrushProperty); set => SetValue(VNormalBorderBrushProperty, value); }
-        public IBrush? VPressedBorderBrush { get => GetValue(VPressedBorderBrushProperty); set => SetValue(VPressedBorderBrushProperty, value); }
-        public IBrush? VIconNormalForeground { get => GetValue(VIconNormalForegroundProperty); set => SetValue(VIconNormalForegroundProperty, value); }
-        public IBrush? VIconPressedForeground { get => GetValue(VIconPressedForegroundProperty); set => SetValue(VIconPressedForegroundProperty, value); }
-        public Thickness VBorderThickness { get => GetValue(VBorderThicknessProperty); set => SetValue(VBorderThicknessProperty, value); }
-        public CornerRadius VCornerRadius { get => GetValue(VCornerRadiusProperty); set => SetValue(VCornerRadiusProperty, value); }
-        public Thickness VPadding { get => GetValue(VPaddingProperty); set => SetValue(VPaddingProperty, value); }
-        public double VFontSize { get => GetValue(VFontSizeProperty); set => SetValue(VFontSizeProperty, value); }
-        public FontWeight VFontWeight { get => GetValue(VFontWeightProperty); set => SetValue(VFontWeightProperty, value); }
-        public double VIconOneWidth { get => GetValue(VIconOneWidthProperty); set => SetValue(VIconOneWidthProperty, value); }
-        public double VIconOneHeight { get => GetValue(VIconOneHeightProperty); set => SetValue(VIconOneHeightProperty, value); }
-        public HorizontalAlignment VImageOneHorizontalAlignment { get => GetValue(VImageOneHorizontalAlignmentProperty); set => SetValue(VImageOneHorizontalAlignmentProperty, value); }
-        public VerticalAlignment VImageOneVerticalAlignment { get => GetValue(VImageOneVerticalAlignmentProperty); set => SetValue(VImageOneVerticalAlignmentProperty, value); }
-        public HorizontalAlignment VTextHorizontalAlignment { get => GetValue(VTextHorizontalAlignmentProperty); set => SetValue(VTextHorizontalAlignmentProperty, value); }
-        public VerticalAlignment VTextVerticalAlignment { get => GetValue(VTextVerticalAlignmentProperty); set => SetValue(VTextVerticalAlignmentProperty, value); }
+    void AtualizarConteudo()
+    {
+        var premido = IsPressed;
+        icone.Data = premido ? VPressedIconOne ?? VNormalIconOne : VNormalIconOne;
+        icone.IsVisible = icone.Data is not null;
+        icone.Width = VIconOneWidth;
+        icone.Height = VIconOneHeight;
+        icone.VerticalAlignment = VImageOneVerticalAlignment;
+        icone.Por(ForegroundProperty, premido ? VIconPressedForeground ?? VIconNormalForeground : VIconNormalForeground);
+        texto.Text = VText;
+        texto.IsVisible = !string.IsNullOrEmpty(VText);
+        texto.FontSize = VFontSize;
+        texto.FontWeight = VFontWeight;
+        texto.VerticalAlignment = VTextVerticalAlignment;
+        HorizontalContentAlignment = texto.IsVisible ? VTextHorizontalAlignment : VImageOneHorizontalAlignment;
+        VerticalContentAlignment = texto.IsVisible ? VTextVerticalAlignment : VImageOneVerticalAlignment;
+    }
+}
 
-        protected override void OnPropertyChanged(AvaloniaPropertyChangedEventArgs change)
-        {
-            base.OnPropertyChanged(change);
+public enum IconType { Nenhum, Volante, Secoes }
 
-            var p = change.Property;
-            if (p == VNormalBackgroundProperty || p == VPressedBackgroundProperty ||
-                p == VNormalForegroundProperty || p == VPressedForegroundProperty ||
-                p == VNormalBorderBrushProperty || p == VPressedBorderBrushProperty)
-            {
-                AtualizarCores();
-            }
-            else if (p == VBorderThicknessProperty)
-            {
-                BorderThickness = VBorderThickness;
-            }
-            else if (p == VCornerRadiusProperty)
-            {
-                CornerRadius = VCornerRadius;
-            }
-            else if (p == VPaddingProperty)
-            {
-                Padding = VPadding;
-            }
-            else if (p == IsPressedProperty || p.OwnerType == typeof(VButton))
-            {
-                AtualizarConteudo();
-            }
-        }
+public class VStatusButton : Button
+{
+    static readonly IBrush FundoMarcado = Aux.Cor("#FF43B6DB"), FundoDesmarcado = Aux.Cor("#FF101010"), IconeDesmarcado = Aux.Cor("#FF9DFDFF");
 
-        // Cores normais nas propriedades do botão; as de "pressionado" nos recursos que o tema Fluent lê.
-        private void AtualizarCores()
-        {
-            if (VNormalBackground is { } fundo) Background = fundo; else ClearValue(BackgroundProperty);
-            if (VNormalForeground is { } frente) Foreground = frente; else ClearValue(ForegroundProperty);
-            if (VNormalBorderBrush is { } borda) BorderBrush = borda; else ClearValue(BorderBrushProperty);
+    public static readonly StyledProperty<bool> VIsCheckedProperty = Aux.Prop<VStatusButton, bool>(nameof(VIsChecked));
+    public static readonly StyledProperty<Geometry?> VCheckedIconProperty = Aux.Prop<VStatusButton, Geometry?>(nameof(VCheckedIcon));
+    public static readonly StyledProperty<Geometry?> VUncheckedIconProperty = Aux.Prop<VStatusButton, Geometry?>(nameof(VUncheckedIcon));
 
-            Cores.DefinirRecurso(this, "ButtonBackgroundPointerOver", VNormalBackground);
-            Cores.DefinirRecurso(this, "ButtonBackgroundPressed", VPressedBackground ?? VNormalBackground);
-            Cores.DefinirRecurso(this, "ButtonForegroundPointerOver", VNormalForeground);
-            Cores.DefinirRecurso(this, "ButtonForegroundPressed", VPressedForeground ?? VNormalForeground);
-            Cores.DefinirRecurso(this, "ButtonBorderBrushPointerOver", VNormalBorderBrush);
-            Cores.DefinirRecurso(this, "ButtonBorderBrushPressed", VPressedBorderBrush ?? VNormalBorderBrush);
-        }
+    PathIcon icone = new() { Name = "IconeStatus" };
 
-        private void AtualizarConteudo()
-        {
-            var pressionado = IsPressed;
+    public VStatusButton()
+    {
+        Content = icone;
+        this.Centro();
+        Atualizar();
+    }
 
-            var geometria = pressionado ? VPressedIconOne ?? VNormalIconOne : VNormalIconOne;
-            icone.Data = geometria;
-            icone.IsVisible = geometria is not null;
-            icone.Width = VIconOneWidth;
-            icone.Height = VIconOneHeight;
-            icone.VerticalAlignment = VImageOneVerticalAlignment;
-            var corIcone = pressionado ? VIconPressedForeground ?? VIconNormalForeground : VIconNormalForeground;
-            if (corIcone is not null) icone.Foreground = corIcone; else icone.ClearValue(PathIcon.ForegroundProperty);
+    protected override Type StyleKeyOverride => typeof(Button);
 
-            texto.Text = VText;
-            texto.IsVisible = !string.IsNullOrEmpty(VText);
-            texto.FontSize = VFontSize;
-            texto.FontWeight = VFontWeight;
-            texto.VerticalAlignment = VTextVerticalAlignment;
+    public bool VIsChecked { get => GetValue(VIsCheckedProperty); set => SetValue(VIsCheckedProperty, value); }
+    public Geometry? VCheckedIcon { get => GetValue(VCheckedIconProperty); set => SetValue(VCheckedIconProperty, value); }
+    public Geometry? VUncheckedIcon { get => GetValue(VUncheckedIconProperty); set => SetValue(VUncheckedIconProperty, value); }
+    public IBrush? VCheckedIconForeground { get; set; }
+    public IBrush? VUncheckedIconForeground { get; set; }
+    public IBrush? VCheckedBackground1 { get; set; }
+    public IBrush? VCheckedBackground2 { get; set; }
+    public IBrush? VUncheckedBackground1 { get; set; }
+    public IBrush? VUncheckedBackground2 { get; set; }
+    public double VIconWidth { get; set; } = 56;
+    public double VIconHeight { get; set; } = 56;
+    public Thickness VBorderThickness { get => BorderThickness; set { if (value != default) BorderThickness = value; } }
+    public IconType DefaultIconType { get; set; }
 
-            var temTexto = texto.IsVisible;
-            HorizontalContentAlignment = temTexto ? VTextHorizontalAlignment : VImageOneHorizontalAlignment;
-            VerticalContentAlignment = temTexto ? VTextVerticalAlignment : VImageOneVerticalAlignment;
-        }
+    protected override void OnInitialized() { base.OnInitialized(); Atualizar(); }
+
+    protected override void OnPropertyChanged(AvaloniaPropertyChangedEventArgs e)
+    {
+        base.OnPropertyChanged(e);
+        if (e.Property.OwnerType == typeof(VStatusButton)) Atualizar();
+    }
+
+    void Atualizar()
+    {
+        var marcado = VIsChecked;
+        PseudoClasses.Set(":checked", marcado);
+        var padrao = DefaultIconType switch { IconType.Volante => Geometrias.Volante, IconType.Secoes => Geometrias.Secoes, _ => null };
+        icone.Data = (marcado ? VCheckedIcon : VUncheckedIcon) ?? VCheckedIcon ?? VUncheckedIcon ?? padrao;
+        icone.IsVisible = icone.Data is not null;
+        icone.Width = VIconWidth;
+        icone.Height = VIconHeight;
+        icone.Foreground = marcado ? VCheckedIconForeground ?? Brushes.Black : VUncheckedIconForeground ?? IconeDesmarcado;
+        var fundo = marcado
+            ? Aux.Degrade(VCheckedBackground1, VCheckedBackground2) ?? FundoMarcado
+            : Aux.Degrade(VUncheckedBackground1, VUncheckedBackground2) ?? FundoDesmarcado;
+        Background = fundo;
+        this.Recurso("ButtonBackgroundPointerOver", fundo);
+        this.Recurso("ButtonBackgroundPressed", fundo);
     }
 }

@@ -64,12 +64,12 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
         }
 
         public T Achar<T>(string nome) where T : Control =>
-            Janela.GetLogicalDescendants().OfType<T>().Concat(Janela.GetVisualDescendantsOf<T>()).First(c => c.Name == nome);
+            Janela.GetLogicalDescendants().OfType<T>().Concat(Janela.GetVisualDescendantsOf<T>()).First(c => nome == "" || c.Name == nome);
 
-        public void Clicar(Control controle)
+        public void Clicar(Control controle, double? x = null, double? y = null)
         {
             Processar();
-            var centro = controle.TranslatePoint(new Point(controle.Bounds.Width / 2, controle.Bounds.Height / 2), Janela)!.Value;
+            var centro = controle.TranslatePoint(new Point(x ?? controle.Bounds.Width / 2, y ?? controle.Bounds.Height / 2), Janela)!.Value;
             Janela.MouseDown(centro, MouseButton.Left);
             Janela.MouseUp(centro, MouseButton.Left);
             Processar();

@@ -19,6 +19,7 @@ namespace Solribex.Framework.Infraestrutura
     public sealed class LoggerArquivo : ILogger
     {
         private static readonly object Trava = new();
+        private StreamWriter? escritor;
 
         public LoggerArquivo(string caminhoArquivo) => CaminhoArquivo = caminhoArquivo;
 
@@ -34,6 +35,7 @@ namespace Solribex.Framework.Infraestrutura
         {
             lock (Trava)
             {
+                Dispose();
                 if (!File.Exists(CaminhoArquivo)) return Task.FromResult(false);
                 Directory.CreateDirectory(PastaEnviados);
                 var destino = Path.Combine(PastaEnviados, $"{DateTime.Now:yyyyMMdd-HHmmss-fff}-{Path.GetFileName(CaminhoArquivo)}");
@@ -42,12 +44,22 @@ namespace Solribex.Framework.Infraestrutura
             }
         }
 
-        public void Dispose() { }
+        public void Dispose()
+        {
+            lock (Trava)
+            {
+                escritor?.Dispose();
+                escritor = null;
+            }
+        }
 
         private void Escrever(string nivel, string mensagem)
         {
             lock (Trava)
-                File.AppendAllText(CaminhoArquivo, $"{DateTime.Now:O} {nivel} {mensagem}{Environment.NewLine}");
+            {
+                escritor ??= new StreamWriter(CaminhoArquivo, append: true) { AutoFlush = true };
+                escritor.WriteLine($"{DateTime.Now:O} {nivel} {mensagem}");
+            }
         }
     }
 }

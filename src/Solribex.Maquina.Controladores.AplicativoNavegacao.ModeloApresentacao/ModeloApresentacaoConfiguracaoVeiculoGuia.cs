@@ -17,7 +17,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao
         Vistas
     }
 
-    public sealed class ModeloApresentacaoConfiguracaoVeiculoGuia : ModeloObservavel
+    public sealed class ModeloApresentacaoConfiguracaoVeiculoGuia : ModeloObservavel, IDisposable
     {
         private IMapa? mapa;
         private PainelGuia painelAberto;
@@ -37,7 +37,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao
             ComandoSecoesAutomaticas = new SynchronizedCommand(modeloControladorVeiculo.AlternarSecoesAutomaticas);
             ComandoEngatar = new SynchronizedCommand(modeloControladorVeiculo.AlternarEngate);
             ComandoLiberarDialogoErroFatal = new SynchronizedCommand(() => AcaoAosLiberarDialogoErroFatal?.Invoke() ?? Task.CompletedTask);
-            modeloControladorVeiculo.Atualizado += (_, _) => modeloControladorVeiculo.DesenharNoMapa(Mapa);
+            modeloControladorVeiculo.Atualizado += AoAtualizar;
         }
 
         public ModeloControladorVeiculoGenerico ModeloControladorVeiculo { get; }
@@ -58,6 +58,10 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao
                 ModeloControladorVeiculo.DesenharNoMapa(mapa);
             }
         }
+
+        public void Dispose() => ModeloControladorVeiculo.Atualizado -= AoAtualizar;
+
+        private void AoAtualizar(object? sender, EventArgs e) => ModeloControladorVeiculo.DesenharNoMapa(Mapa);
 
         /// <summary>O painel expansível aberto: um de cada vez.</summary>
         public PainelGuia PainelAberto { get => painelAberto; private set => Definir(ref painelAberto, value); }

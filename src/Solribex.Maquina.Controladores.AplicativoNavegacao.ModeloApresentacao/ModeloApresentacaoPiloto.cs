@@ -1,3 +1,4 @@
+using System;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Solribex.Apresentacao.Mapa3DLight.Avalonia;
@@ -33,7 +34,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao
         public StatusPiloto StatusControlador { get; }
     }
 
-    public abstract class ModeloApresentacaoPiloto : ModeloObservavel
+    public abstract class ModeloApresentacaoPiloto : ModeloObservavel, IDisposable
     {
         private readonly ModeloControladorVeiculoGenerico controlador;
         private IMapa? mapa;
@@ -50,10 +51,14 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao
                 controlador.Controlador.Engatado = true;
                 Status.Iniciado = true;
             });
-            controlador.Atualizado += (_, _) => controlador.DesenharNoMapa(Mapa);
+            controlador.Atualizado += AoAtualizar;
         }
 
         protected StatusPiloto Status { get; }
+
+        public void Dispose() => controlador.Atualizado -= AoAtualizar;
+
+        private void AoAtualizar(object? sender, EventArgs e) => controlador.DesenharNoMapa(Mapa);
 
         public IMapa? Mapa
         {

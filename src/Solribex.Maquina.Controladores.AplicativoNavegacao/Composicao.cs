@@ -92,7 +92,8 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao
 
         public void Voltar()
         {
-            if (pilha.Count > 0) pilha.Pop();
+            // A tela que sai deixa de acompanhar o controlador.
+            if (pilha.Count > 0) (pilha.Pop().DataContext as IDisposable)?.Dispose();
             if (pilha.Count == 0) EncerreProcessosNavegação();
             else if (Janela is not null) Janela.Content = pilha.Peek();
         }

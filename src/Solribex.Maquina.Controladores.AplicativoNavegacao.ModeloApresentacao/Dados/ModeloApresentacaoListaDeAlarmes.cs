@@ -13,7 +13,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao.
     public sealed record ItemAlarme(string Nome, string Data, string Hora, PrioridadeAlarme Prioridade, int Codigo);
 
     /// <summary>Alarmes do tipo de controlador, do mais novo ao mais antigo, em páginas, com filtro por prioridade.</summary>
-    public sealed class ModeloApresentacaoListaDeAlarmes : ModeloObservavel
+    public sealed class ModeloApresentacaoListaDeAlarmes : ModeloObservavel, IDisposable
     {
         private readonly ModeloControladorVeiculoGenerico controlador;
         private readonly IdentidadeTipoControladorNavegacao tipo;
@@ -31,7 +31,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao.
             ProximaPaginaCommand = new SynchronizedCommand(() => IrPara((PaginaAtual ?? 1) + 1));
             UltimaPaginaCommand = new SynchronizedCommand(() => IrPara(TotalPaginas ?? 1));
             VoltarCommand = new SynchronizedCommand(navegacao.Voltar);
-            controlador.Alarmes.CollectionChanged += (_, _) => IrPara(PaginaAtual ?? 1);
+            controlador.Alarmes.CollectionChanged += AoMudarAlarmes;
             IrPara(1);
         }
 
@@ -67,6 +67,10 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao.
         public ICommand ProximaPaginaCommand { get; }
         public ICommand UltimaPaginaCommand { get; }
         public ICommand VoltarCommand { get; }
+
+        public void Dispose() => controlador.Alarmes.CollectionChanged -= AoMudarAlarmes;
+
+        private void AoMudarAlarmes(object? sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e) => IrPara(PaginaAtual ?? 1);
 
         private void IrPara(int pagina)
         {

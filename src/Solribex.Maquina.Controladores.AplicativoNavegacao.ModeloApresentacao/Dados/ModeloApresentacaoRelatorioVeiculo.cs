@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Input;
 using Solribex.Maquina.Cadastro.ServicoAplicacao.DominioControlador.ModuloNavegacao.TiposControlador;
 using Solribex.Maquina.Controladores.ControladorNavegacao.ModeloApresentacao.Controladores;
@@ -6,7 +7,7 @@ using Solribex.Presentation.View;
 namespace Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao.Dados
 {
     /// <summary>Figuras de trabalho do veículo registradas para um tipo de controlador.</summary>
-    public sealed class ModeloApresentacaoRelatorioVeiculo : ModeloObservavel
+    public sealed class ModeloApresentacaoRelatorioVeiculo : ModeloObservavel, IDisposable
     {
         private readonly ModeloControladorVeiculoGenerico controlador;
         private readonly IdentidadeTipoControladorNavegacao tipo;
@@ -17,7 +18,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao.
             this.controlador = controlador;
             this.tipo = tipo;
             ComandoVoltar = new SynchronizedCommand(navegacao.Voltar);
-            controlador.Atualizado += (_, _) => Atualizar();
+            controlador.Atualizado += AoAtualizar;
             Atualizar();
         }
 
@@ -34,6 +35,10 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao.
         public double TempoManobra => figuras.TempoManobra;
         public double AreaContorno => controlador.Estatisticas.AreaContorno;
         public ICommand ComandoVoltar { get; }
+
+        public void Dispose() => controlador.Atualizado -= AoAtualizar;
+
+        private void AoAtualizar(object? sender, EventArgs e) => Atualizar();
 
         private void Atualizar()
         {

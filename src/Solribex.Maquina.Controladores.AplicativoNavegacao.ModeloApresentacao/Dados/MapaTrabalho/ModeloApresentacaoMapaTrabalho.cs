@@ -18,7 +18,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao.
     public sealed record FaixaLegenda(double VelocidadeMinima, double VelocidadeMaxima, Color Cor);
 
     /// <summary>O trabalho registrado para um tipo de controlador, colorido pelo sensor e legenda escolhidos.</summary>
-    public sealed class ModeloApresentacaoMapaTrabalho : ModeloObservavel
+    public sealed class ModeloApresentacaoMapaTrabalho : ModeloObservavel, IDisposable
     {
         private static readonly Color[] Cores = { Colors.Red, Colors.Orange, Colors.Yellow, Colors.YellowGreen, Colors.Green };
         private static readonly Dictionary<string, int> FaixasPorLegenda = new() { ["3 faixas"] = 3, ["5 faixas"] = 5 };
@@ -108,11 +108,15 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao.
                 ShowPopupErro?.Invoke(this, (StringsNavegacao.SemTrabalhoRegistradoTitulo, StringsNavegacao.SemTrabalhoRegistrado));
             Centralizar();
             Desenhar();
-            controlador.Atualizado += (_, _) =>
-            {
-                AtualizarAmostras(DoTipo(controlador.Amostras));
-                Desenhar();
-            };
+            controlador.Atualizado += AoAtualizar;
+        }
+
+        public void Dispose() => controlador.Atualizado -= AoAtualizar;
+
+        private void AoAtualizar(object? sender, EventArgs e)
+        {
+            AtualizarAmostras(DoTipo(controlador.Amostras));
+            Desenhar();
         }
 
         private List<Amostra> DoTipo(IEnumerable<Amostra> registradas) => registradas.Where(a => a.Tipo == tipo).ToList();

@@ -36,21 +36,22 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
             t.Clicar("BotaoCabecalho");
             Assert.Equal(3, t.Textos().Count(x => x == "00:00:10"));
             Assert.Equal(0, t.Janela.GetVisualDescendantsOf<Solribex.Apresentacao.Avalonia.Velocimetros.BarGraphicSpeedometer>().Single().Speed);
-            t.Amostra(30, 0, 150, kmH: 18);
+            t.Amostra(30, 100, 100, kmH: 18);
             Assert.Equal(18, t.Janela.GetVisualDescendantsOf<Solribex.Apresentacao.Avalonia.Velocimetros.BarGraphicSpeedometer>().Single().Speed, 3);
+            Assert.Contains("0.20 km", t.Textos());
+            Assert.Contains("0.30 ha", t.Textos());
         }
 
         [AvaloniaFact]
         public void ToqueNoMapaEnviaComandoDeNavegacao()
         {
             var t = new Terminal();
-            t.Amostra(0, 0, 0);
-            var mapa = t.Achar<Mapa3DLightComponent>("Mapa3DLightComponent");
+            t.Amostra(0, 40, 0);
 
-            t.Clicar(mapa);
+            t.Clicar("Mapa3DLightComponent");
 
-            Assert.NotNull(t.Controlador.ComandoNavegacao);
-            Assert.Single(mapa.Camadas["comando"]);
+            Assert.Equal(80 / 111319.490793, t.Controlador.ComandoNavegacao!.Longitude, 9);
+            Assert.Equal(Terminal.LatitudeOrigem, t.Controlador.ComandoNavegacao.Latitude, 9);
         }
 
         [AvaloniaFact]

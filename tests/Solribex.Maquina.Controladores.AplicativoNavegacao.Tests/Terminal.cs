@@ -23,6 +23,9 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
         public static readonly DateTime Inicio = new(2026, 12, 10, 8, 0, 0);
         private const double GrausPorMetro = 1 / 111319.490793;
 
+        /// <summary>Latitude da origem: lá um grau de longitude mede a metade de um grau de latitude.</summary>
+        public const double LatitudeOrigem = -60;
+
         static Terminal() => System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 
         public Terminal(TelaAplicativo tela = TelaAplicativo.Guia, Action<IServiceCollection>? substituir = null)
@@ -50,8 +53,9 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
         public void Amostra(int segundo, double leste, double norte, double kmH = 8, double rumo = 0, string secoes = "11111",
             AlarmeDispositivo? alarme = null)
         {
-            Controlador.ProcessarAmostra(new AmostraDispositivo(Inicio.AddSeconds(segundo), norte * GrausPorMetro, leste * GrausPorMetro,
-                kmH, rumo, secoes.Select(c => c == '1').ToList(), alarme));
+            var latitude = LatitudeOrigem + norte * GrausPorMetro;
+            Controlador.ProcessarAmostra(new AmostraDispositivo(Inicio.AddSeconds(segundo), latitude,
+                leste * GrausPorMetro / Math.Cos(latitude * Math.PI / 180), kmH, rumo, secoes.Select(c => c == '1').ToList(), alarme));
             Processar();
         }
 

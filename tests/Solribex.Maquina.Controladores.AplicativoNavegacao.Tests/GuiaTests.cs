@@ -133,6 +133,9 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
             seletor.Arquivos.Enqueue(Path.Combine(pasta, "guia.txt"));
             seletor.Arquivos.Enqueue(Path.Combine(pasta, "trabalho.csv"));
             seletor.Arquivos.Enqueue(Path.Combine(pasta, "ruim.txt"));
+            t.Amostra(0, 0, 0);
+            t.Amostra(10, 0, 100);
+            var posicao = t.Controlador.Controlador.Posicao.Ponto;
             t.Clicar("BotaoExpandir");
             t.Clicar(t.Achar<ButtonContentExpander>("ExpanderSupEsquerdo").GetVisualDescendantsOf<VButton>().ElementAt(1));
             var popup = t.Achar<Solribex.Apresentacao.Avalonia.PopUp.DialogHostComp.DialogHost>("ImportarArquivosPopUp");
@@ -147,7 +150,11 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
             t.Esperar(() => t.Textos().Contains("2 amostras importadas"));
 
             Assert.Equal("Talhão 1", t.Controlador.ControlLinhas.LinhasGuardadas.Single().Nome);
-            Assert.Equal(2, t.Controlador.Amostras.Count);
+            Assert.Equal(4, t.Controlador.Amostras.Count);
+            Assert.Contains("0.11 km", t.Textos());
+            Assert.Equal(posicao, t.Controlador.Controlador.Posicao.Ponto);
+            t.Amostra(20, 0, 200);
+            Assert.Contains("0.21 km", t.Textos());
             Assert.Contains("1 linhas importadas", t.Textos());
             t.Clicar(popup.GetVisualDescendantsOf<VStatusButton>().First());
             t.Clicar(carregar);

@@ -25,6 +25,8 @@ namespace Solribex.Maquina.Controladores.ControladorNavegacao.ModeloApresentacao
         private bool modoNavegacao, carregandoTelemetrias = true, importandoLinhas, controladorInitialized;
         private UnidadeVelocidade unidadeVelocidade = UnidadeVelocidade.KmH;
         private PontoGeografico? comandoNavegacao;
+        private Amostra? ultimaAmostraDispositivo;
+        private int trechosImportados;
 
         public ModeloControladorVeiculoGenerico()
         {
@@ -78,22 +80,32 @@ namespace Solribex.Maquina.Controladores.ControladorNavegacao.ModeloApresentacao
             ControlBandeira.Acompanhar(posicao, amostra.Rumo);
             Telemetria.DistanciaLinha = ControlLinhas.LinhaAtual?.Distancia(posicao) ?? 0;
 
-            var registro = new Amostra(amostra.DataHora, posicao, amostra.VelocidadeKmH, amostra.Rumo,
-                Controlador.Secoes.Select(s => s.Ligada).ToList(), Telemetria.DistanciaLinha, TipoControladorAtivo);
-            if (Amostras.Count > 0) figuras.Somar(Amostras[^1], registro, Configuracao.LarguraSecao);
+            ultimaAmostraDispositivo = Registrar(ultimaAmostraDispositivo, amostra, new Amostra(amostra.DataHora, posicao, amostra.VelocidadeKmH,
+                amostra.Rumo, Controlador.Secoes.Select(s => s.Ligada).ToList(), Telemetria.DistanciaLinha, TipoControladorAtivo, 0));
+            AtualizarFiguras();
+
+            CarregandoTelemetrias = false;
+            ControladorInitialized = true;
+            Atualizado?.Invoke(this, EventArgs.Empty);
+        }
+
+        // Soma as figuras desde a amostra anterior do mesmo trecho e registra a amostra e o seu alarme.
+        private Amostra Registrar(Amostra? anterior, AmostraDispositivo amostra, Amostra registro)
+        {
+            if (anterior is not null) figuras.Somar(anterior, registro, Configuracao.LarguraSecao);
             Amostras.Add(registro);
+            if (amostra.Alarme is { } alarme)
+                Alarmes.Add(new Alarme(amostra.DataHora, alarme.Codigo, alarme.Nome, alarme.Prioridade, TipoControladorAtivo));
+            return registro;
+        }
+
+        private void AtualizarFiguras()
+        {
             Estatisticas.AreaTrabalhada = figuras.AreaM2 / 10000;
             Estatisticas.DistanciaPercorrida = figuras.DistanciaM / 1000;
             Estatisticas.TempoTrabalhado = Tempos.TempoTrabalhado = figuras.TempoTrabalhado;
             Tempos.TempoParado = figuras.TempoParado;
             Tempos.TempoManobra = figuras.TempoManobra;
-
-            if (amostra.Alarme is { } alarme)
-                Alarmes.Add(new Alarme(amostra.DataHora, alarme.Codigo, alarme.Nome, alarme.Prioridade, TipoControladorAtivo));
-
-            CarregandoTelemetrias = false;
-            ControladorInitialized = true;
-            Atualizado?.Invoke(this, EventArgs.Empty);
         }
 
         // Com seções automáticas, uma seção segue o dispositivo quando ele a muda; o comando manual vale até lá.
@@ -173,21 +185,13 @@ namespace Solribex.Maquina.Controladores.ControladorNavegacao.ModeloApresentacao
             Atualizado?.Invoke(this, EventArgs.Empty);
         }
 
-        public async Task<bool> FinalizarBordadura()
+        // Na thread da interface: o dispositivo não acrescenta pontos enquanto a área é calculada.
+        public Task<bool> FinalizarBordadura()
         {
-            Navegacao.EmProcessamento = true;
-            try
-            {
-                var area = await Task.Run(ControlBordadura.Finalizar).ConfigureAwait(true);
-                if (area is null) return false;
-                Estatisticas.AreaContorno = area.Value / 10000;
-                Atualizado?.Invoke(this, EventArgs.Empty);
-                return true;
-            }
-            finally
-            {
-                Navegacao.EmProcessamento = false;
-            }
+            if (ControlBordadura.Finalizar() is not { } area) return Task.FromResult(false);
+            Estatisticas.AreaContorno = area / 10000;
+            Atualizado?.Invoke(this, EventArgs.Empty);
+            return Task.FromResult(true);
         }
 
         public Task MostrarBordadura() => ExibirBordadura(true);
@@ -244,14 +248,24 @@ namespace Solribex.Maquina.Controladores.ControladorNavegacao.ModeloApresentacao
             }
         }
 
-        /// <summary>Arquivo de trabalho: amostras no formato do arquivo de telemetria, registradas no controlador.</summary>
+        /// <summary>Arquivo de trabalho: amostras no formato do arquivo de telemetria, registradas no controlador como um trecho
+        /// de trabalho à parte; a posição, a linha, a bordadura e a bandeira ficam como o dispositivo as deixou.</summary>
         public async Task<int> ImportarArquivoTrabalho(string caminho)
         {
             Navegacao.EmProcessamento = true;
             try
             {
                 var amostras = await Task.Run(() => LeitorTelemetria.Ler(caminho)).ConfigureAwait(true);
-                foreach (var amostra in amostras) ProcessarAmostra(amostra);
+                var trecho = ++trechosImportados;
+                Amostra? anterior = null;
+                foreach (var amostra in amostras)
+                {
+                    var posicao = new PontoGeografico(amostra.Longitude, amostra.Latitude) * Datum.Wgs84.MedidasMundial;
+                    anterior = Registrar(anterior, amostra, new Amostra(amostra.DataHora, posicao, amostra.VelocidadeKmH, amostra.Rumo,
+                        amostra.Secoes, ControlLinhas.LinhaAtual?.Distancia(posicao) ?? 0, TipoControladorAtivo, trecho));
+                }
+                AtualizarFiguras();
+                Atualizado?.Invoke(this, EventArgs.Empty);
                 return amostras.Count;
             }
             finally
@@ -293,7 +307,8 @@ namespace Solribex.Maquina.Controladores.ControladorNavegacao.ModeloApresentacao
         {
             if (mapa is null) return;
             if (PosicaoAtual is { } posicao) mapa.DefinirVeiculo(posicao, Controlador.Posicao.Rumo);
-            mapa.DefinirCamada("percorrido", Elementos(new ElementoMapa(Amostras.Select(a => a.Posicao).ToList(), Colors.Gray, TipoElementoMapa.Linha)));
+            mapa.DefinirCamada("percorrido", Amostras.GroupBy(a => a.Trecho)
+                .Select(trecho => new ElementoMapa(trecho.Select(a => a.Posicao).ToList(), Colors.Gray, TipoElementoMapa.Linha)).ToList());
             var linhas = new List<ElementoMapa>();
             if (ControlLinhas.LinhaAtual is { } atual) linhas.Add(new ElementoMapa(atual.PontosDeslocados(), Colors.Cyan, TipoElementoMapa.Linha));
             if (ControlLinhas.CriandoLinha) linhas.Add(new ElementoMapa(ControlLinhas.PontosCriacao.ToList(), Colors.Yellow, TipoElementoMapa.Linha));

@@ -21,9 +21,10 @@ namespace Solribex.Maquina.Controladores.ControladorNavegacao.ModeloApresentacao
 
     public sealed record Alarme(DateTime DataHora, int Codigo, string Nome, PrioridadeAlarme Prioridade, IdentidadeTipoControladorNavegacao Tipo);
 
-    /// <summary>Uma amostra de trabalho registrada: posição, velocidade (km/h), seções aplicando e distância à linha.</summary>
+    /// <summary>Uma amostra de trabalho registrada: posição, velocidade (km/h), seções aplicando e distância à linha; o trecho é 0
+    /// para as amostras do dispositivo e um número próprio para cada arquivo de trabalho importado.</summary>
     public sealed record Amostra(DateTime DataHora, PontoMapa Posicao, double VelocidadeKmH, double Rumo, IReadOnlyList<bool> Secoes,
-        double DistanciaLinha, IdentidadeTipoControladorNavegacao Tipo);
+        double DistanciaLinha, IdentidadeTipoControladorNavegacao Tipo, int Trecho);
 
     /// <summary>Figuras de trabalho somadas de amostra em amostra.</summary>
     public sealed class FigurasTrabalho
@@ -39,12 +40,9 @@ namespace Solribex.Maquina.Controladores.ControladorNavegacao.ModeloApresentacao
         public static FigurasTrabalho Calcular(IEnumerable<Amostra> amostras, double larguraSecao)
         {
             var figuras = new FigurasTrabalho();
-            Amostra? anterior = null;
-            foreach (var amostra in amostras)
-            {
-                if (anterior is not null) figuras.Somar(anterior, amostra, larguraSecao);
-                anterior = amostra;
-            }
+            foreach (var trecho in amostras.GroupBy(a => a.Trecho))
+                foreach (var (anterior, amostra) in trecho.Zip(trecho.Skip(1)))
+                    figuras.Somar(anterior, amostra, larguraSecao);
             return figuras;
         }
 

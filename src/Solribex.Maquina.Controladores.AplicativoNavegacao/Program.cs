@@ -20,6 +20,11 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao
                 return 2;
             }
             var arquivo = args.Length > 1 ? args[1] : Path.Combine(AppContext.BaseDirectory, "Telemetria", "exemplo.csv");
+            if (!File.Exists(arquivo))
+            {
+                Console.Error.WriteLine($"Arquivo de telemetria não encontrado: {arquivo}");
+                return 2;
+            }
             App.Configuracao = new ModeloConfiguracaoAplicativoNavegacao { TelaInicial = tela, ArquivoTelemetria = arquivo };
             Trace.Listeners.Add(new TextWriterTraceListener(Console.Error));
             Trace.AutoFlush = true;

@@ -21,5 +21,9 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
             Assert.Equal(modelo, terminal.Modelo.GetType().Name);
             Assert.Equal(terminal.Modelo, terminal.Tela.GetType().GetProperty("Modelo")!.GetValue(terminal.Tela));
         }
+
+        [Xunit.Fact]
+        public void ArquivoDeTelemetriaInexistenteSaiCom2() =>
+            Assert.Equal(2, Program.Main(new[] { "Guia", "/nao/existe/telemetria.csv" }));
     }
 }

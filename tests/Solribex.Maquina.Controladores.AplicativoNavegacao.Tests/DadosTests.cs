@@ -159,11 +159,11 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
         }
 
         [AvaloniaFact]
-        public void SemTrabalhoMostraErroEFecharVolta()
+        public void TelemetriaSemAmostrasMostraErroEFecharVolta()
         {
-            var t = new Terminal(TelaAplicativo.MapaTrabalho);
-            t.Controlador.TipoControladorAtivo = IdentidadeTipoControladorNavegacao.PilotoEletrico;
-            t.Amostra(0, 0, 0);
+            var arquivo = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(arquivo, "# sem amostras\n");
+            var t = new Terminal(TelaAplicativo.MapaTrabalho, arquivoTelemetria: arquivo);
             t.Esperar(() => t.Textos().Contains("Nenhum trabalho registrado para este controlador."));
 
             t.Clicar("BotaoOk");

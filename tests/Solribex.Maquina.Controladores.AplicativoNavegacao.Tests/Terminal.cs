@@ -28,12 +28,15 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
 
         static Terminal() => System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 
-        public Terminal(TelaAplicativo tela = TelaAplicativo.Guia, Action<IServiceCollection>? substituir = null)
+        public Terminal(TelaAplicativo tela = TelaAplicativo.Guia, Action<IServiceCollection>? substituir = null, string arquivoTelemetria = "")
         {
             System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
             ArquivoLog = Path.Combine(Path.GetTempPath(), $"navegacao-{Guid.NewGuid():N}", "navegacao.log");
             Directory.CreateDirectory(Path.GetDirectoryName(ArquivoLog)!);
-            Provedor = Composicao.Criar(new ModeloConfiguracaoAplicativoNavegacao { TelaInicial = tela, ArquivoLog = ArquivoLog }, substituir);
+            Provedor = Composicao.Criar(new ModeloConfiguracaoAplicativoNavegacao
+            {
+                TelaInicial = tela, ArquivoLog = ArquivoLog, ArquivoTelemetria = arquivoTelemetria, IntervaloAmostras = TimeSpan.FromMilliseconds(50)
+            }, substituir);
             Janela = Composicao.Iniciar(Provedor);
             Janela.Show();
             Processar();

@@ -61,7 +61,8 @@ namespace Solribex.Maquina.Controladores.ControladorNavegacao.Dispositivo
 
         public DispositivoControladorNavegacao(ModeloControladorVeiculoGenerico controlador) => this.controlador = controlador;
 
-        /// <summary>Toca as amostras do arquivo, uma a cada intervalo; até a primeira, o controlador carrega telemetrias.</summary>
+        /// <summary>Toca as amostras do arquivo, uma a cada intervalo; até a primeira, ou até o fim de um arquivo sem amostras,
+        /// o controlador carrega telemetrias.</summary>
         public void Iniciar(string caminhoArquivo, TimeSpan intervalo)
         {
             var amostras = new Queue<AmostraDispositivo>(LeitorTelemetria.Ler(caminhoArquivo));
@@ -71,7 +72,11 @@ namespace Solribex.Maquina.Controladores.ControladorNavegacao.Dispositivo
             temporizador.Tick += (_, _) =>
             {
                 if (amostras.TryDequeue(out var amostra)) controlador.ProcessarAmostra(amostra);
-                else temporizador.Stop();
+                else
+                {
+                    temporizador.Stop();
+                    controlador.CarregandoTelemetrias = false;
+                }
             };
             temporizador.Start();
         }

@@ -8,16 +8,12 @@ using Solribex.Presentation.View;
 
 namespace Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao
 {
-    /// <summary>Estado de um piloto automático: as seções do implemento e se foi iniciado.</summary>
+    /// <summary>Estado de um piloto automático: as seções do implemento.</summary>
     public sealed class StatusPiloto : ModeloObservavel
     {
-        private bool iniciado;
-
         public StatusPiloto(ObservableCollection<Secao> secoes) => Secoes = secoes;
 
         public ObservableCollection<Secao> Secoes { get; }
-
-        public bool Iniciado { get => iniciado; set => Definir(ref iniciado, value); }
     }
 
     public sealed class ControladorPilotoHidraulico
@@ -49,7 +45,6 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao
             {
                 controlador.TipoControladorAtivo = tipo;
                 controlador.Controlador.Engatado = true;
-                Status.Iniciado = true;
             });
             controlador.Atualizado += AoAtualizar;
         }

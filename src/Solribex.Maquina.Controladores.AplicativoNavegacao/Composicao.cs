@@ -77,8 +77,6 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao
 
         public ContentControl? Janela { get; set; }
 
-        public Control? TelaAtual => pilha.Count > 0 ? pilha.Peek() : null;
-
         public void Abrir(TelaAplicativo tela, IdentidadeTipoControladorNavegacao tipo)
         {
             var (tipoVista, tipoModelo, comTipo) = Telas[tela];

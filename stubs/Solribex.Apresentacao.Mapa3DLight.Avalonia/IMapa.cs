@@ -21,15 +21,6 @@ namespace Solribex.Apresentacao.Mapa3DLight.Avalonia
 
     public interface IMapa
     {
-        /// <summary>Metros por pixel.</summary>
-        double Zoom { get; }
-
-        bool Perspectiva { get; }
-
-        bool ModoNavegacao { get; }
-
-        PontoMapa Centro { get; }
-
         void AumentarZoom();
 
         void DiminuirZoom();
@@ -45,7 +36,5 @@ namespace Solribex.Apresentacao.Mapa3DLight.Avalonia
 
         /// <summary>Substitui o que a camada desenha.</summary>
         void DefinirCamada(string nome, IReadOnlyList<ElementoMapa> elementos);
-
-        IReadOnlyDictionary<string, IReadOnlyList<ElementoMapa>> Camadas { get; }
     }
 }

@@ -55,20 +55,6 @@ namespace Solribex.Apresentacao.Mapa3DLight.Avalonia
         /// <summary>Enquanto falso, <see cref="RetornarPontoDaSuperficieDoMapa"/> não responde.</summary>
         public bool AssuminvarRealimentacao { get; set; }
 
-        public double Zoom { get { lock (_trava) return _zoom; } }
-
-        public bool Perspectiva { get { lock (_trava) return _perspectiva; } }
-
-        public bool ModoNavegacao { get { lock (_trava) return _modoNavegacao; } }
-
-        public PontoMapa Centro { get { lock (_trava) return _centro; } }
-
-        public PontoMapa? PosicaoVeiculo { get { lock (_trava) return _posicaoVeiculo; } }
-
-        public double RumoVeiculo { get { lock (_trava) return _rumoVeiculo; } }
-
-        public IReadOnlyDictionary<string, IReadOnlyList<ElementoMapa>> Camadas { get { lock (_trava) return _camadas; } }
-
         public void AumentarZoom() => Alterar(() => _zoom = Math.Clamp(_zoom / FatorZoom, ZoomMinimo, ZoomMaximo));
 
         public void DiminuirZoom() => Alterar(() => _zoom = Math.Clamp(_zoom * FatorZoom, ZoomMinimo, ZoomMaximo));

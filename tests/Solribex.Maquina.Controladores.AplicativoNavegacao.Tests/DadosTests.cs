@@ -103,11 +103,29 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
 
             t.Amostra(0, 0, 0);
             t.Esperar(() => !modelo.Carregando);
+            var mapa = t.Achar<Mapa3DLightComponent>("");
+            var umPonto = t.Pixels(mapa, Colors.White).Count;
             t.Amostra(1, 0, 10);
 
-            Assert.Equal(2, t.Achar<Mapa3DLightComponent>("").Camadas["trabalho"].Count);
+            Assert.NotEqual(0, umPonto);
+            Assert.Equal(2 * umPonto, t.Pixels(mapa, Colors.White).Count);
             t.Clicar(t.Tela.GetVisualDescendantsOf<VButton>().Single(b => b.Command == modelo.ComandoVoltar));
             Assert.IsType<ApresentacaoConfiguracaoVeiculoGuia>(t.Tela);
+        }
+
+        [AvaloniaFact]
+        public void VoltarDuranteACargaDeixaDeSeguirOControlador()
+        {
+            var t = new Terminal();
+            t.Navegador.Abrir(TelaAplicativo.MapaTrabalho, IdentidadeTipoControladorNavegacao.Guia);
+            var modelo = (ModeloApresentacaoMapaTrabalho)t.Modelo;
+            t.Processar();
+
+            t.Clicar(t.Tela.GetVisualDescendantsOf<VButton>().Single(b => b.Command == modelo.ComandoVoltar));
+            t.Amostra(0, 0, 0, kmH: 5);
+            t.Amostra(1, 0, 10, kmH: 9);
+
+            Assert.Equal(5, modelo.LatestVelocidade);
         }
 
         [AvaloniaFact]
@@ -124,9 +142,9 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
 
             Assert.Equal((2.0, 10.0), (modelo.ListaDeAlarmes[0].VelocidadeMinima, modelo.ListaDeAlarmes[^1].VelocidadeMaxima));
             Assert.Contains("km/h", t.Textos());
-            var cores = t.Achar<Mapa3DLightComponent>("").Camadas["trabalho"].Select(e => e.Cor).ToList();
-            Assert.Equal(Colors.Red, cores[0]);
-            Assert.Equal(Colors.Green, cores[^1]);
+            // A amostra mais lenta (a primeira, mais ao sul) em vermelho, a mais rápida em verde.
+            var mapa = t.Achar<Mapa3DLightComponent>("");
+            Assert.True(t.Pixels(mapa, Colors.Red).Min(p => p.Y) > t.Pixels(mapa, Colors.Green).Max(p => p.Y));
 
             t.Amostra(5, 3, 50);
             combos[0].SelectedItem = "Distância da linha";
@@ -141,15 +159,22 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
             var t = ComTrabalho(5, 7.5);
             var modelo = (ModeloApresentacaoMapaTrabalho)t.Modelo;
             var mapa = t.Achar<Mapa3DLightComponent>("");
-            var zoom = mapa.Zoom;
+            Button Mostrando(string icone) => t.Tela.GetVisualDescendantsOf<Button>().Single(b => (b.Content as Avalonia.Controls.Shapes.Path)?.Data == t.Tela.FindResource(icone));
+            double Espalhamento()
+            {
+                var pontos = t.Pixels(mapa, Colors.White);
+                return pontos.Max(p => p.Y) - pontos.Min(p => p.Y);
+            }
+            var inicial = Espalhamento();
 
-            t.Clicar(t.Tela.GetVisualDescendantsOf<Button>().Single(b => b.Command == modelo.ComandoZoomInMaisPerto));
-            Assert.True(mapa.Zoom < zoom);
-            t.Clicar(t.Tela.GetVisualDescendantsOf<Button>().Single(b => b.Command == modelo.ComandoZoomInMaisLonge));
-            Assert.Equal(zoom, mapa.Zoom, 6);
+            t.Clicar(Mostrando("IconeZoomIn"));
+            Assert.True(Espalhamento() > inicial);
+            t.Clicar(Mostrando("IconeZoomOut"));
+            Assert.Equal(inicial, Espalhamento());
             mapa.Centralizar(new Solribex.Mapa.Mensagens.Mapas.Dados.PontoMapa(0, 0));
+            Assert.Empty(t.Pixels(mapa, Colors.White));
             t.Clicar(t.Tela.GetVisualDescendantsOf<Button>().Single(b => b.Command == modelo.ComandoCentralizarMapa));
-            Assert.NotEqual(new Solribex.Mapa.Mensagens.Mapas.Dados.PontoMapa(0, 0), mapa.Centro);
+            Assert.Equal(mapa.Bounds.Height / 2, t.Pixels(mapa, Colors.White).Average(p => p.Y), 0);
 
             t.Clicar(mapa);
             Assert.True(modelo.IsPopUpDisplayed);
@@ -185,7 +210,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
             var modelo = (ModeloApresentacaoPiloto)t.Modelo;
             var botoes = t.Tela.GetVisualDescendantsOf<VButton>().ToList();
 
-            t.Clicar(t.Tela.GetVisualDescendantsOf<Avalonia.Controls.Primitives.ToggleButton>().First(b => b.Tag is Secao { Numero: 3 }));
+            t.Clicar(t.Tela.GetVisualDescendantsOf<Avalonia.Controls.Primitives.ToggleButton>().Where(b => b.Tag is Secao).ElementAt(2));
             Assert.False(t.Controlador.Controlador.Secoes[2].Ligada);
             t.Clicar(botoes.Single(b => b.Command == modelo.ComandoIniciar));
             Assert.True(t.Controlador.Controlador.Engatado);

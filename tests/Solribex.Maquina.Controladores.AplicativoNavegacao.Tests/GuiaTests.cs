@@ -9,6 +9,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Solribex.Apresentacao.Avalonia.Buttons;
 using Solribex.Apresentacao.Avalonia.Expanders;
 using Solribex.Apresentacao.Mapa3DLight.Avalonia;
+using Solribex.Mapa.Mensagens.Mapas.Dados;
 using Solribex.Maquina.Controladores.AplicativoNavegacao.Apresentacao.Dados;
 using Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao;
 using Solribex.Maquina.Controladores.ControladorNavegacao.ModeloApresentacao.Controladores;
@@ -79,18 +80,20 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
             t.Amostra(0, 0, 0);
             t.Amostra(1, 0, 50);
             var mapa = t.Achar<Mapa3DLightComponent>("Mapa3DLightComponent");
+            PontoMapa Superficie(double x, double y) => mapa.RetornarPontoDaSuperficieDoMapa(x * mapa.Bounds.Width, y * mapa.Bounds.Height, 0, 0).Resultado!;
+            double Largura() => Superficie(1, 0.5).X - Superficie(0, 0.5).X;
+            double Altura() => Superficie(0.5, 0).Y - Superficie(0.5, 1).Y;
             t.Clicar("BotaoOpcoesVista");
-            var zoom = mapa.Zoom;
+            var (largura, altura) = (Largura(), Altura());
 
             t.Clicar("BotaoMaisZoom");
-            Assert.True(mapa.Zoom < zoom);
+            Assert.True(Largura() < largura);
             t.Clicar("BotaoMenosZoom");
-            Assert.Equal(zoom, mapa.Zoom, 6);
+            Assert.Equal(largura, Largura(), 6);
             t.Clicar("BotaoPerspectiva");
-            Assert.True(mapa.Perspectiva);
+            Assert.True(Altura() > altura);
             t.Clicar("BotaoTouch");
-            Assert.True(mapa.ModoNavegacao);
-            Assert.Equal(t.Controlador.Controlador.Posicao.Ponto, mapa.Centro);
+            Assert.Equal(0, t.Controlador.Controlador.Posicao.Ponto!.DistanciaAte(Superficie(0.5, 0.5)), 3);
         }
 
         [AvaloniaFact]
@@ -173,7 +176,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
 
             t.Clicar(automaticas);
             Assert.True(automaticas.VIsChecked);
-            t.Clicar(t.Janela.GetVisualDescendantsOf<ToggleButton>().First(b => b.Tag is Secao { Numero: 2 }));
+            t.Clicar(t.Janela.GetVisualDescendantsOf<ToggleButton>().Where(b => b.Tag is Secao).ElementAt(1));
             Assert.False(t.Controlador.Controlador.Secoes[1].Ligada);
             t.Amostra(1, 0, 1, secoes: "101");
             t.Amostra(2, 0, 2, secoes: "111");

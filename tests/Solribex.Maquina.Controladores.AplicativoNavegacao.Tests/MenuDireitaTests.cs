@@ -1,6 +1,7 @@
 using System.Linq;
 using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
+using Avalonia.Media;
 using Solribex.Apresentacao.Mapa3DLight.Avalonia;
 using Solribex.Mapa.Mensagens.Mapas.Dados;
 using Solribex.Maquina.Controladores.ControladorNavegacao.ModeloApresentacao.Controladores;
@@ -90,12 +91,12 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
 
             Assert.Contains("1.00 ha", t.Textos());
             var mapa = t.Achar<Mapa3DLightComponent>("Mapa3DLightComponent");
-            Assert.NotEmpty(mapa.Camadas["bordadura"]);
+            var laranja = t.Pixels(mapa, Colors.Orange).Count;
             t.Clicar("BotaoAbrirMenuDireito");
             t.Clicar(t.Botao("VoltarMenuPrincipal"));
             t.Clicar(t.Botao("BordaduraMenu"));
             t.Clicar(t.Botao("OcultarBordadura"));
-            Assert.Empty(mapa.Camadas["bordadura"]);
+            Assert.True(t.Pixels(mapa, Colors.Orange).Count < laranja / 2);
             Assert.True(Mostrado(t, "MostrarBordadura"));
         }
 

@@ -1,11 +1,13 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Headless;
 using Avalonia.Input;
 using Avalonia.LogicalTree;
+using Avalonia.Media;
 using Avalonia.Threading;
 using Microsoft.Extensions.DependencyInjection;
 using Solribex.Maquina.Controladores.AplicativoNavegacao;
@@ -42,14 +44,15 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
             Processar();
         }
 
-        public static AppBuilder BuildAvaloniaApp() => AppBuilder.Configure<App>().UseHeadless(new AvaloniaHeadlessPlatformOptions());
+        public static AppBuilder BuildAvaloniaApp() =>
+            AppBuilder.Configure<App>().UseSkia().UseHeadless(new AvaloniaHeadlessPlatformOptions { UseHeadlessDrawing = false });
 
         public ServiceProvider Provedor { get; }
         public Window Janela { get; }
         public string ArquivoLog { get; }
         public ModeloControladorVeiculoGenerico Controlador => Provedor.GetRequiredService<ModeloControladorVeiculoGenerico>();
         public NavegadorTelas Navegador => Provedor.GetRequiredService<NavegadorTelas>();
-        public Control Tela => Navegador.TelaAtual!;
+        public Control Tela => (Control)Janela.Content!;
         public object Modelo => Tela.DataContext!;
 
         /// <summary>Uma amostra do dispositivo na posição (metros a leste e ao norte da origem).</summary>
@@ -60,6 +63,26 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
             Controlador.ProcessarAmostra(new AmostraDispositivo(Inicio.AddSeconds(segundo), latitude,
                 leste * GrausPorMetro / Math.Cos(latitude * Math.PI / 180), kmH, rumo, secoes.Select(c => c == '1').ToList(), alarme));
             Processar();
+        }
+
+        /// <summary>Os pixels da janela desenhada (RGBA), na parte visível do controle e relativos a ela, que têm exatamente a cor dada.</summary>
+        public System.Collections.Generic.List<Point> Pixels(Control controle, Color cor)
+        {
+            Processar();
+            using var quadro = Janela.CaptureRenderedFrame()!;
+            using var memoria = quadro.Lock();
+            var bytes = new byte[memoria.RowBytes * memoria.Size.Height];
+            Marshal.Copy(memoria.Address, bytes, 0, bytes.Length);
+            var visivel = new Rect(controle.Bounds.Size).TransformToAABB(controle.TransformToVisual(Janela)!.Value)
+                .Intersect(new Rect(0, 0, memoria.Size.Width, memoria.Size.Height));
+            var pixels = new System.Collections.Generic.List<Point>();
+            for (var y = (int)visivel.Top; y < (int)visivel.Bottom; y++)
+                for (var x = (int)visivel.Left; x < (int)visivel.Right; x++)
+                {
+                    var i = y * memoria.RowBytes + x * 4;
+                    if (new Color(bytes[i + 3], bytes[i], bytes[i + 1], bytes[i + 2]) == cor) pixels.Add(new Point(x - (int)visivel.Left, y - (int)visivel.Top));
+                }
+            return pixels;
         }
 
         public void Processar()

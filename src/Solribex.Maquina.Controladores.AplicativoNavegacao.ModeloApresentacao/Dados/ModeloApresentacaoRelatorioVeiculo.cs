@@ -22,8 +22,6 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao.
             Atualizar();
         }
 
-        public IdentidadeTipoControladorNavegacao Tipo => tipo;
-
         /// <summary>Hectares.</summary>
         public double AreaTrabalhada => figuras.AreaM2 / 10000;
 

@@ -9,8 +9,7 @@ public class VHeader : TemplatedControl
 
     Border fundo, parteIcones;
     StackPanel textos;
-    TextBlock primeiroTexto = new() { Name = "PrimeiroTexto", VerticalAlignment = VerticalAlignment.Center },
-        segundoTexto = new() { Name = "SegundoTexto", VerticalAlignment = VerticalAlignment.Center };
+    TextBlock primeiroTexto = new() { Name = "PrimeiroTexto", VerticalAlignment = VerticalAlignment.Center };
     Button botaoLogo;
     Path logo = new() { Stretch = Stretch.Uniform, IsVisible = false, Height = 40, Fill = Brushes.White };
     FontWeight? pesoTextos;
@@ -20,7 +19,7 @@ public class VHeader : TemplatedControl
         textos = new StackPanel
         {
             Orientation = Orientation.Horizontal, Spacing = 16, Margin = new Thickness(24, 0, 0, 0),
-            HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Center, Children = { primeiroTexto, segundoTexto }
+            HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Center, Children = { primeiroTexto }
         };
         botaoLogo = new Button
         {
@@ -34,7 +33,6 @@ public class VHeader : TemplatedControl
 
     public Geometry? VButtonIconTwo { get => GetValue(VButtonIconTwoProperty); set => SetValue(VButtonIconTwoProperty, value); }
     public string? VFirstText { get; set; }
-    public string? VSecondText { get; set; }
     public bool VIsFirstTextVisible { get; set; } = true;
     public bool VIsSecondTextVisible { get; set; } = true;
     public double VTextsFontSize { get; set; } = 28;
@@ -53,14 +51,11 @@ public class VHeader : TemplatedControl
     protected override void OnInitialized()
     {
         base.OnInitialized();
-        foreach (var (bloco, texto, visivel) in new[] { (primeiroTexto, VFirstText, VIsFirstTextVisible), (segundoTexto, VSecondText, VIsSecondTextVisible) })
-        {
-            bloco.Text = texto;
-            bloco.IsVisible = visivel && !string.IsNullOrEmpty(texto);
-            bloco.FontSize = VTextsFontSize;
-            if (pesoTextos is { } peso) bloco.FontWeight = peso;
-            bloco.Por(TextBlock.ForegroundProperty, VTextsForeground);
-        }
+        primeiroTexto.Text = VFirstText;
+        primeiroTexto.IsVisible = VIsFirstTextVisible && !string.IsNullOrEmpty(VFirstText);
+        primeiroTexto.FontSize = VTextsFontSize;
+        if (pesoTextos is { } peso) primeiroTexto.FontWeight = peso;
+        primeiroTexto.Por(TextBlock.ForegroundProperty, VTextsForeground);
         botaoLogo.Por(BackgroundProperty, VButtonNormalBackground);
         botaoLogo.Recurso("ButtonBackgroundPointerOver", VButtonNormalBackground);
         botaoLogo.Recurso("ButtonBackgroundPressed", VButtonPressedBackground ?? VButtonNormalBackground);

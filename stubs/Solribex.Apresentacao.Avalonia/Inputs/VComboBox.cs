@@ -8,7 +8,6 @@ public class VComboBox : ComboBox
     public double VWidth { get => Width; set => Width = value; }
     public double VHeight { get => Height; set => Height = value; }
     public double VContentFontSize { get => FontSize; set { if (!double.IsNaN(value)) FontSize = value; } }
-    public string? VDescription { get; set; }
     public bool VIsDescriptionVisible { get; set; }
     public IBrush? VDescriptionBackground { get; set; }
     public IBrush? VDescriptionForeground { get; set; }

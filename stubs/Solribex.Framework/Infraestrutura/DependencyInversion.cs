@@ -50,8 +50,6 @@ namespace Solribex.Infraestrutura.Dependency
         public static void Inicializar(IServiceProvider provedor) => ServiceProvider = new ServiceProviderCore(provedor);
 
         public T? GetService<T>() => provedor.GetService<T>();
-
-        public object? GetService(Type tipo) => provedor.GetService(tipo);
     }
 }
 
@@ -61,8 +59,6 @@ namespace Solribex.Framework.Infraestrutura.DependencyInversion
     public abstract class ContainerBuilder
     {
         protected static ContainerRegistration CreateTransient<T>() where T : class => new(typeof(T), ServiceLifetime.Transient);
-
-        protected static ContainerRegistration CreateSingleton<T>() where T : class => new(typeof(T), ServiceLifetime.Singleton);
 
         public abstract void Registrar(IServiceCollection servicos);
     }

@@ -81,7 +81,7 @@ namespace Solribex.Maquina.Controladores.ControladorNavegacao.ModeloApresentacao
             Telemetria.DistanciaLinha = ControlLinhas.LinhaAtual?.Distancia(posicao) ?? 0;
 
             ultimaAmostraDispositivo = Registrar(ultimaAmostraDispositivo, amostra, new Amostra(amostra.DataHora, posicao, amostra.VelocidadeKmH,
-                amostra.Rumo, Controlador.Secoes.Select(s => s.Ligada).ToList(), Telemetria.DistanciaLinha, TipoControladorAtivo, 0));
+                Controlador.Secoes.Select(s => s.Ligada).ToList(), Telemetria.DistanciaLinha, TipoControladorAtivo, 0));
             AtualizarFiguras();
 
             CarregandoTelemetrias = false;
@@ -112,7 +112,7 @@ namespace Solribex.Maquina.Controladores.ControladorNavegacao.ModeloApresentacao
         private void AplicarSecoesDispositivo(IReadOnlyList<bool> secoes)
         {
             while (Controlador.Secoes.Count < secoes.Count)
-                Controlador.Secoes.Add(new Secao(Controlador.Secoes.Count + 1, secoes[Controlador.Secoes.Count]));
+                Controlador.Secoes.Add(new Secao(secoes[Controlador.Secoes.Count]));
             for (var i = 0; i < secoes.Count; i++)
             {
                 var mudou = i >= secoesDispositivoAnteriores.Count || secoesDispositivoAnteriores[i] != secoes[i];
@@ -261,8 +261,8 @@ namespace Solribex.Maquina.Controladores.ControladorNavegacao.ModeloApresentacao
                 foreach (var amostra in amostras)
                 {
                     var posicao = new PontoGeografico(amostra.Longitude, amostra.Latitude) * Datum.Wgs84.MedidasMundial;
-                    anterior = Registrar(anterior, amostra, new Amostra(amostra.DataHora, posicao, amostra.VelocidadeKmH, amostra.Rumo,
-                        amostra.Secoes, ControlLinhas.LinhaAtual?.Distancia(posicao) ?? 0, TipoControladorAtivo, trecho));
+                    anterior = Registrar(anterior, amostra, new Amostra(amostra.DataHora, posicao, amostra.VelocidadeKmH, amostra.Secoes,
+                        ControlLinhas.LinhaAtual?.Distancia(posicao) ?? 0, TipoControladorAtivo, trecho));
                 }
                 AtualizarFiguras();
                 Atualizado?.Invoke(this, EventArgs.Empty);

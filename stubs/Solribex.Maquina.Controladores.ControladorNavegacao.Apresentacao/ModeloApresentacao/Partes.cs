@@ -23,7 +23,7 @@ namespace Solribex.Maquina.Controladores.ControladorNavegacao.ModeloApresentacao
 
     /// <summary>Uma amostra de trabalho registrada: posição, velocidade (km/h), seções aplicando e distância à linha; o trecho é 0
     /// para as amostras do dispositivo e um número próprio para cada arquivo de trabalho importado.</summary>
-    public sealed record Amostra(DateTime DataHora, PontoMapa Posicao, double VelocidadeKmH, double Rumo, IReadOnlyList<bool> Secoes,
+    public sealed record Amostra(DateTime DataHora, PontoMapa Posicao, double VelocidadeKmH, IReadOnlyList<bool> Secoes,
         double DistanciaLinha, IdentidadeTipoControladorNavegacao Tipo, int Trecho);
 
     /// <summary>Figuras de trabalho somadas de amostra em amostra.</summary>
@@ -63,13 +63,7 @@ namespace Solribex.Maquina.Controladores.ControladorNavegacao.ModeloApresentacao
     {
         private bool ligada;
 
-        public Secao(int numero, bool ligada)
-        {
-            Numero = numero;
-            this.ligada = ligada;
-        }
-
-        public int Numero { get; }
+        public Secao(bool ligada) => this.ligada = ligada;
 
         public bool Ligada
         {

@@ -28,7 +28,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao.
         private IReadOnlyList<Amostra> amostras = Array.Empty<Amostra>();
         private IReadOnlyList<FaixaLegenda> listaDeAlarmes = Array.Empty<FaixaLegenda>();
         private IMapa? mapa;
-        private bool carregando = true, isPopUpDisplayed;
+        private bool carregando = true, isPopUpDisplayed, descartado;
         private string? nomeSensorSelecionado, nomeLegendaSelecionada;
 
         public ModeloApresentacaoMapaTrabalho(ModeloControladorVeiculoGenerico controlador, INavegacaoTelas navegacao, IdentidadeTipoControladorNavegacao tipo)
@@ -103,6 +103,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao.
             controlador.PropertyChanged -= aoMudar;
             var registradas = controlador.Amostras.ToList();
             AtualizarAmostras(await Task.Run(() => DoTipo(registradas)));
+            if (descartado) return; // Voltar saiu da tela durante a carga.
             Carregando = false;
             if (amostras.Count == 0)
                 ShowPopupErro?.Invoke(this, (StringsNavegacao.SemTrabalhoRegistradoTitulo, StringsNavegacao.SemTrabalhoRegistrado));
@@ -111,7 +112,11 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao.
             controlador.Atualizado += AoAtualizar;
         }
 
-        public void Dispose() => controlador.Atualizado -= AoAtualizar;
+        public void Dispose()
+        {
+            descartado = true;
+            controlador.Atualizado -= AoAtualizar;
+        }
 
         private void AoAtualizar(object? sender, EventArgs e)
         {

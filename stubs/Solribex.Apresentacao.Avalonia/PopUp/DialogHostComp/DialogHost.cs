@@ -124,7 +124,7 @@ public class DialogHost : ContentControl
         var botoes = new StackPanel { Orientation = Orientation.Horizontal, Spacing = 24, HorizontalAlignment = HorizontalAlignment.Center, [Grid.RowProperty] = 2 };
         botoes.Children.AddRange(tipo == DialogType.ConfirmationPopup
             ? new[] { CriarBotao("BotaoSim", p.YesButtonText ?? "Sim", "Yes", p, true), CriarBotao("BotaoNao", p.NoButtonText ?? "Não", "No", p, false) }
-            : new[] { CriarBotao("BotaoOk", p.OkButtonText ?? "OK", "Ok", p, true) });
+            : new[] { CriarBotao("BotaoOk", "OK", "Ok", p, true) });
         return new Border
         {
             Name = "BordaPopup", Width = Medida(p.BorderWidth), Height = Medida(p.BorderHeight), CornerRadius = p.BorderCornerRadius,

@@ -19,5 +19,4 @@ public class PopupConfigParams
     public double ButtonTextFontSize { get; set; } = 22;
     public string? YesButtonText { get; set; }
     public string? NoButtonText { get; set; }
-    public string? OkButtonText { get; set; }
 }

@@ -51,7 +51,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
 
             t.Clicar("Mapa3DLightComponent");
 
-            Assert.Equal(80 / 111319.490793, t.Controlador.ComandoNavegacao!.Longitude, 9);
+            Assert.Equal(Terminal.LongitudeOrigem + 80 / 111319.490793, t.Controlador.ComandoNavegacao!.Longitude, 9);
             Assert.Equal(Terminal.LatitudeOrigem, t.Controlador.ComandoNavegacao.Latitude, 9);
         }
 
@@ -130,8 +130,8 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
             var seletor = new SeletorDeTeste();
             var t = new Terminal(substituir: s => s.AddSingleton<ISeletorArquivo>(seletor));
             var pasta = Path.GetDirectoryName(t.ArquivoLog)!;
-            File.WriteAllText(Path.Combine(pasta, "guia.txt"), "Talhão 1;Reta;-22 -47.9;-21.999 -47.9\n");
-            File.WriteAllText(Path.Combine(pasta, "trabalho.csv"), "2026-12-10T07:00:00;-22;-47.9;8;0;11\n2026-12-10T07:00:10;-21.9999;-47.9;8;0;11\n");
+            File.WriteAllText(Path.Combine(pasta, "guia.txt"), "Talhão 1;Reta;-60 -56;-59.999 -56\n");
+            File.WriteAllText(Path.Combine(pasta, "trabalho.csv"), "2026-12-10T07:00:00;-60;-56;8;0;11\n2026-12-10T07:00:10;-59.9999;-56;8;0;11\n");
             File.WriteAllText(Path.Combine(pasta, "ruim.txt"), "sem pontos\n");
             seletor.Arquivos.Enqueue(Path.Combine(pasta, "guia.txt"));
             seletor.Arquivos.Enqueue(Path.Combine(pasta, "trabalho.csv"));
@@ -205,7 +205,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
         public void AbrirRealinharRealinhaPeloVeiculo()
         {
             var t = new Terminal();
-            t.Controlador.ControlLinhas.LinhasGuardadas.Add(new Linha("AB 1", TipoLinha.Reta, new[] { new Solribex.Mapa.Mensagens.Mapas.Dados.PontoMapa(0, 0), new(0, 1) }));
+            t.Controlador.ControlLinhas.LinhasGuardadas.Add(new Linha("AB 1", TipoLinha.Reta, new[] { Terminal.Ponto(0, 0), Terminal.Ponto(0, 1) }));
             t.Controlador.ControlLinhas.LinhaSelecionada = t.Controlador.ControlLinhas.LinhasGuardadas[0];
             t.Controlador.CarregarLinhaAbGuardadaSelecionada();
             t.Amostra(0, 3, 0);

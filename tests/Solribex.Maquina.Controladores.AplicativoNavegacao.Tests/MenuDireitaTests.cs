@@ -121,8 +121,8 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
         {
             var t = AbrirMenu();
             var linhas = t.Controlador.ControlLinhas.LinhasGuardadas;
-            linhas.Add(new Linha("AB 1", TipoLinha.Reta, new[] { new PontoMapa(0, 0), new(0, 1) }));
-            linhas.Add(new Linha("AB 2", TipoLinha.Reta, new[] { new PontoMapa(0, 0), new(1, 0) }));
+            linhas.Add(new Linha("AB 1", TipoLinha.Reta, new[] { Terminal.Ponto(0, 0), Terminal.Ponto(0, 1) }));
+            linhas.Add(new Linha("AB 2", TipoLinha.Reta, new[] { Terminal.Ponto(0, 0), Terminal.Ponto(1, 0) }));
             t.Clicar(t.Botao("PopupGerenciarAb"));
             var lista = t.Achar<ListBox>("ListaLinhasGuardadas");
             lista.SelectedIndex = 1;
@@ -144,7 +144,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
         public void RealinharDeslocaCentralizaZeraEFecha()
         {
             var t = AbrirMenu();
-            t.Controlador.ControlLinhas.LinhasGuardadas.Add(new Linha("AB 1", TipoLinha.Reta, new[] { new PontoMapa(0, 0), new(0, 1) }));
+            t.Controlador.ControlLinhas.LinhasGuardadas.Add(new Linha("AB 1", TipoLinha.Reta, new[] { Terminal.Ponto(0, 0), Terminal.Ponto(0, 1) }));
             t.Controlador.ControlLinhas.LinhaSelecionada = t.Controlador.ControlLinhas.LinhasGuardadas[0];
             t.Controlador.CarregarLinhaAbGuardadaSelecionada();
             t.Clicar("BotaoAbrirRealinhar");

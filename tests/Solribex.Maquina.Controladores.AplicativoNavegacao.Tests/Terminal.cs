@@ -10,6 +10,7 @@ using Avalonia.LogicalTree;
 using Avalonia.Media;
 using Avalonia.Threading;
 using Microsoft.Extensions.DependencyInjection;
+using Solribex.Mapa.Mensagens.Mapas.Dados;
 using Solribex.Maquina.Controladores.AplicativoNavegacao;
 using Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao;
 using Solribex.Maquina.Controladores.ControladorNavegacao.Dispositivo;
@@ -25,8 +26,8 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
         public static readonly DateTime Inicio = new(2026, 12, 10, 8, 0, 0);
         private const double GrausPorMetro = 1 / 111319.490793;
 
-        /// <summary>Latitude da origem: lá um grau de longitude mede a metade de um grau de latitude.</summary>
-        public const double LatitudeOrigem = -60;
+        /// <summary>Origem das posições, longe do meridiano zero; lá um grau de longitude mede a metade de um grau de latitude.</summary>
+        public const double LatitudeOrigem = -60, LongitudeOrigem = -56;
 
         static Terminal() => System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 
@@ -59,11 +60,20 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
         public void Amostra(int segundo, double leste, double norte, double kmH = 8, double rumo = 0, string secoes = "11111",
             AlarmeDispositivo? alarme = null)
         {
-            var latitude = LatitudeOrigem + norte * GrausPorMetro;
-            Controlador.ProcessarAmostra(new AmostraDispositivo(Inicio.AddSeconds(segundo), latitude,
-                leste * GrausPorMetro / Math.Cos(latitude * Math.PI / 180), kmH, rumo, secoes.Select(c => c == '1').ToList(), alarme));
+            var posicao = Geografico(leste, norte);
+            Controlador.ProcessarAmostra(new AmostraDispositivo(Inicio.AddSeconds(segundo), posicao.Latitude, posicao.Longitude,
+                kmH, rumo, secoes.Select(c => c == '1').ToList(), alarme));
             Processar();
         }
+
+        /// <summary>A posição geográfica a tantos metros a leste e ao norte da origem, e o seu ponto no mapa.</summary>
+        public static PontoGeografico Geografico(double leste, double norte)
+        {
+            var latitude = LatitudeOrigem + norte * GrausPorMetro;
+            return new PontoGeografico(LongitudeOrigem + leste * GrausPorMetro / Math.Cos(latitude * Math.PI / 180), latitude);
+        }
+
+        public static PontoMapa Ponto(double leste, double norte) => Geografico(leste, norte) * Datum.Wgs84.MedidasMundial;
 
         /// <summary>Os pixels da janela desenhada (RGBA), na parte visível do controle e relativos a ela, que têm exatamente a cor dada.</summary>
         public System.Collections.Generic.List<Point> Pixels(Control controle, Color cor)

@@ -61,12 +61,12 @@ namespace Solribex.Maquina.Controladores.ControladorNavegacao.Dispositivo
 
         public DispositivoControladorNavegacao(ModeloControladorVeiculoGenerico controlador) => this.controlador = controlador;
 
-        /// <summary>Toca as amostras do arquivo, uma a cada intervalo; até a primeira, ou até o fim de um arquivo sem amostras,
-        /// o controlador carrega telemetrias.</summary>
+        /// <summary>Toca as amostras do arquivo, uma a cada intervalo; até a primeira, o controlador carrega telemetrias, e ao fim
+        /// do arquivo, ou logo num arquivo sem amostras, deixa de carregar.</summary>
         public void Iniciar(string caminhoArquivo, TimeSpan intervalo)
         {
             var amostras = new Queue<AmostraDispositivo>(LeitorTelemetria.Ler(caminhoArquivo));
-            controlador.CarregandoTelemetrias = true;
+            controlador.CarregandoTelemetrias = amostras.Count > 0;
             temporizador?.Stop();
             temporizador = new DispatcherTimer { Interval = intervalo };
             temporizador.Tick += (_, _) =>

@@ -9,7 +9,7 @@ using Solribex.Presentation.View;
 namespace Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao
 {
     /// <summary>Estado de um piloto automático: as seções do implemento.</summary>
-    public sealed class StatusPiloto : ModeloObservavel
+    public sealed class StatusPiloto
     {
         public StatusPiloto(ObservableCollection<Secao> secoes) => Secoes = secoes;
 

@@ -14,7 +14,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao
         public static int Main(string[] args)
         {
             TelaAplicativo tela = TelaAplicativo.Guia;
-            if (args.Length > 0 && !Enum.TryParse(args[0], out tela))
+            if (args.Length > 0 && (!Enum.TryParse(args[0], out tela) || !Enum.IsDefined(tela)))
             {
                 Console.Error.WriteLine($"Tela desconhecida: {args[0]}. Telas: {string.Join(", ", Enum.GetNames<TelaAplicativo>())}");
                 return 2;

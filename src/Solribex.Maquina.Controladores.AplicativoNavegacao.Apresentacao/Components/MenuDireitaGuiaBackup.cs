@@ -57,6 +57,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Apresentacao.Compon
 
         public MenuDireitaGuiaBackup()
         {
+            BotoesShownMenuDireita = new ObservableCollection<BotaoBarraInfo3D>();
             botoesMenuDireita.Add(new BotaoBarraInfo3D("CurvaAbMenu", FuncaoCurvaAbMenu, ButtonIconPaths.CurvaAb, "AB", "65, 85, 0, 0", 30, "0, 0, 20, 20", 71, 83));
             botoesMenuDireita.Add(new BotaoBarraInfo3D("RetaAbMenu", FuncaoRetaAbMenu, ButtonIconPaths.RetaAb, "AB", "65, 85, 0, 0", 30, "0, 0, 20, 20", 52, 72));
             botoesMenuDireita.Add(new BotaoBarraInfo3D("CurvaLivreMenu", FuncaoCurvaLivreMenu, ButtonIconPaths.CurvaLivre, StringsNavegacao.Livre, "0, 85, 0, 0", 30, "0, 0, 0, 25", 78, 56));

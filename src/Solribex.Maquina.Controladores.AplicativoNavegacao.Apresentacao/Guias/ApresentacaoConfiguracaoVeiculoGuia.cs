@@ -142,6 +142,7 @@ public partial class ApresentacaoConfiguracaoVeiculoGuia
     private static Border CriarIconeArquivo(int linha, string caminhoImagem, double largura, double altura,
         Uri baseAssets)
     {
+        using var imagem = AssetLoader.Open(new Uri(caminhoImagem, UriKind.Relative), baseAssets);
         return new Border
         {
             BorderBrush = new ImmutableSolidColorBrush(4284343551U),
@@ -155,7 +156,7 @@ public partial class ApresentacaoConfiguracaoVeiculoGuia
             {
                 Height = altura,
                 HorizontalAlignment = HorizontalAlignment.Center,
-                Source = new Bitmap(AssetLoader.Open(new Uri(caminhoImagem, UriKind.Relative), baseAssets)),
+                Source = new Bitmap(imagem),
                 VerticalAlignment = VerticalAlignment.Center,
                 Width = largura
             }

@@ -35,9 +35,9 @@ public partial class ApresentacaoMapaTrabalho : UserControl<ModeloApresentacaoMa
       ModeloApresentacao.ShowPopupErro += ShowPopupErro;
    }
 
-   protected override void OnUnloaded(RoutedEventArgs e)
+   protected override void OnDetachedFromLogicalTree(LogicalTreeAttachmentEventArgs e)
    {
-      base.OnUnloaded(e);
+      base.OnDetachedFromLogicalTree(e);
       ModeloApresentacao.ShowPopupErro -= ShowPopupErro;
    }
 

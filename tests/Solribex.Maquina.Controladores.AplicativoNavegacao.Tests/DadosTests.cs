@@ -123,6 +123,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Tests
 
             t.Clicar(t.Tela.GetVisualDescendantsOf<VButton>().Single(b => b.Command == modelo.ComandoVoltar));
             t.Amostra(0, 0, 0, kmH: 5);
+            t.Esperar(() => modelo.LatestVelocidade != 0);
             t.Amostra(1, 0, 10, kmH: 9);
 
             Assert.Equal(5, modelo.LatestVelocidade);

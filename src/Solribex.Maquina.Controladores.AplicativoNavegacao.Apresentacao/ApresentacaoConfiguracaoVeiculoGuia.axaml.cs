@@ -43,29 +43,29 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Apresentacao
         {
             base.OnApresentacaoLocalizada();
 
-            Mapa3DLightComponent.AssuminvarRealimentacao = true;
+            Mapa3DLightComponent.HabilitarRealimentacao = true;
         }
 
         public void Mapa3DLightComponent_OnTapped(object sender, TappedEventArgs sinal)
         {
-            if (sinal.Source is not Mapa3DLightComponent comando)
+            if (sinal.Source is not Mapa3DLightComponent mapa)
                 return;
 
-            var pontoClicado = sinal.GetPosition(comando);
+            var pontoClicado = sinal.GetPosition(mapa);
 
-            var realimentaçãoEnviarComandoNavegação = Mapa3DLightComponent.RetornarPontoDaSuperficieDoMapa(
+            var pontoNoMapa = Mapa3DLightComponent.RetornarPontoDaSuperficieDoMapa(
                 pontoClicado.X,
                 pontoClicado.Y,
                 1280,
                 800);
 
-            if (!realimentaçãoEnviarComandoNavegação.Sucesso || realimentaçãoEnviarComandoNavegação.Resultado is null)
+            if (!pontoNoMapa.Sucesso || pontoNoMapa.Resultado is null)
                 return;
 
-            var espaçoDimensãoPonto =
-                realimentaçãoEnviarComandoNavegação.Resultado / Datum.Wgs84.MedidasMundial;
+            var pontoGeografico =
+                pontoNoMapa.Resultado / Datum.Wgs84.MedidasMundial;
 
-            Modelo?.EventoInsumosConfiguraçãoVeiculoGuiaClicked(espaçoDimensãoPonto.Longitude, espaçoDimensãoPonto.Latitude);
+            Modelo?.EventoMapaClicked(pontoGeografico.Longitude, pontoGeografico.Latitude);
         }
 
         public void PanelTempos_OnExpanded(object sender, RoutedEventArgs e)
@@ -102,7 +102,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Apresentacao
 
         public void Perspectiva_OnClick(object sender, RoutedEventArgs e)
         {
-            Modelo?.EventoPerspectivaClickerd();
+            Modelo?.EventoPerspectivaClicked();
         }
 
         public void BotaoNavigationMode_OnClick(object sender, RoutedEventArgs e)

@@ -82,7 +82,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao
         #endregion
 
         #region Eventos da tela
-        public void EventoInsumosConfiguraçãoVeiculoGuiaClicked(double longitude, double latitude) =>
+        public void EventoMapaClicked(double longitude, double latitude) =>
             ModeloControladorVeiculo.EnviarComandoNavegacao(longitude, latitude);
 
         public void EventoExpanderPainelTemposAberto() => PainelAberto = PainelGuia.Tempos;
@@ -95,7 +95,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.ModeloApresentacao
 
         public void EventoDiminuirZoomMapaClicked() => Mapa?.DiminuirZoom();
 
-        public void EventoPerspectivaClickerd() => Mapa?.AlternarPerspectiva();
+        public void EventoPerspectivaClicked() => Mapa?.AlternarPerspectiva();
 
         public void EventoBotaoModoNavegaçãoClicked()
         {

@@ -53,7 +53,7 @@ namespace Solribex.Apresentacao.Mapa3DLight.Avalonia
         }
 
         /// <summary>Enquanto falso, <see cref="RetornarPontoDaSuperficieDoMapa"/> não responde.</summary>
-        public bool AssuminvarRealimentacao { get; set; }
+        public bool HabilitarRealimentacao { get; set; }
 
         public void AumentarZoom() => Alterar(() => _zoom = Math.Clamp(_zoom / FatorZoom, ZoomMinimo, ZoomMaximo));
 
@@ -96,7 +96,7 @@ namespace Solribex.Apresentacao.Mapa3DLight.Avalonia
         /// </summary>
         public Realimentacao<PontoMapa> RetornarPontoDaSuperficieDoMapa(double x, double y, double width, double height)
         {
-            if (!AssuminvarRealimentacao)
+            if (!HabilitarRealimentacao)
                 return new Realimentacao<PontoMapa>(false, null);
 
             var camera = ObterCamera(width, height);

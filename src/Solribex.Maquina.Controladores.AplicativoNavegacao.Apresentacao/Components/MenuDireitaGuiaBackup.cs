@@ -61,7 +61,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Apresentacao.Compon
             botoesMenuDireita.Add(new BotaoBarraInfo3D("CurvaAbMenu", FuncaoCurvaAbMenu, ButtonIconPaths.CurvaAb, "AB", "65, 85, 0, 0", 30, "0, 0, 20, 20", 71, 83));
             botoesMenuDireita.Add(new BotaoBarraInfo3D("RetaAbMenu", FuncaoRetaAbMenu, ButtonIconPaths.RetaAb, "AB", "65, 85, 0, 0", 30, "0, 0, 20, 20", 52, 72));
             botoesMenuDireita.Add(new BotaoBarraInfo3D("CurvaLivreMenu", FuncaoCurvaLivreMenu, ButtonIconPaths.CurvaLivre, StringsNavegacao.Livre, "0, 85, 0, 0", 30, "0, 0, 0, 25", 78, 56));
-            botoesMenuDireita.Add(new BotaoBarraInfo3D("PopupGerenciarAb", FuncaoPopupGerenciarAb, ButtonIconPaths.GerenciarLindas, "", "", 30, "", 57, 60));
+            botoesMenuDireita.Add(new BotaoBarraInfo3D("PopupGerenciarAb", FuncaoPopupGerenciarAb, ButtonIconPaths.GerenciarLinhas, "", "", 30, "", 57, 60));
             botoesMenuDireita.Add(new BotaoBarraInfo3D("MarcarPontoACurva", FuncaoMarcarPontoA, ButtonIconPaths.CurvaAb, "A", "", 60, "70, 70, 0, 0", 31, 35));
             botoesMenuDireita.Add(new BotaoBarraInfo3D("MarcarPontoBCurva", FuncaoMarcarPontoB, ButtonIconPaths.CurvaAb, "B", "", 60, "70, 70, 0, 0", 31, 35));
             botoesMenuDireita.Add(new BotaoBarraInfo3D("MarcarPontoAReta", FuncaoMarcarPontoA, ButtonIconPaths.RetaAb, "A", "", 60, "75, 75, 0, 0", 21, 27));
@@ -278,7 +278,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Apresentacao.Compon
             closeRealinharTimer.Stop();
         }
 
-        private void RestarCloseTimer()
+        private void RestartCloseTimer()
         {
             closeRealinharTimer.Stop();
             closeRealinharTimer.Start();
@@ -293,7 +293,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Apresentacao.Compon
         private void FuncaoComandoAbrirRealinhar()
         {
             MenuRealinharVisible = true;
-            RestarCloseTimer();
+            RestartCloseTimer();
             RaiseEvent(new RoutedEventArgs(RealinharShownEvent));
         }
 
@@ -820,7 +820,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Apresentacao.Compon
 
         private Task FuncaoComandoRealinharEsquerda()
         {
-            RestarCloseTimer();
+            RestartCloseTimer();
             ModeloControladorVeiculo?.ControlRealinhar?.RealinharEsquerda(new(ModeloControladorVeiculo?.Parametros.DistanciaRealinhamentoLateral / 100 ?? 0.05));
 
             return Task.CompletedTask;
@@ -828,7 +828,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Apresentacao.Compon
 
         private Task FuncaoComandoRealinharCentro()
         {
-            RestarCloseTimer();
+            RestartCloseTimer();
             ModeloControladorVeiculo?.RealinharCentro();
 
             return Task.CompletedTask;
@@ -836,7 +836,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Apresentacao.Compon
 
         private Task FuncaoComandoRealinharDireita()
         {
-            RestarCloseTimer();
+            RestartCloseTimer();
             ModeloControladorVeiculo?.ControlRealinhar?.RealinharDireita(new(ModeloControladorVeiculo?.Parametros.DistanciaRealinhamentoLateral / 100 ?? 0.05));
 
             return Task.CompletedTask;
@@ -844,7 +844,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Apresentacao.Compon
 
         private Task FuncaoComandoRealinharZero()
         {
-            RestarCloseTimer();
+            RestartCloseTimer();
             ModeloControladorVeiculo?.ControlRealinhar?.RealinharZero();
 
             return Task.CompletedTask;

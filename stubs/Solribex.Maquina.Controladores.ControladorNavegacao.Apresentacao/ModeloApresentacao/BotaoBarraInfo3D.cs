@@ -53,7 +53,7 @@ namespace Solribex.Maquina.Controladores.ControladorNavegacao.ModeloApresentacao
         public const string CurvaAb = "M0,20 C8,0 16,40 24,20";
         public const string RetaAb = "M0,24 L24,0 L25,1 L1,25 Z";
         public const string CurvaLivre = "M0,20 C6,0 12,30 18,10 S24,20 24,20";
-        public const string GerenciarLindas = "M0,0 H24 V4 H0 Z M0,10 H24 V14 H0 Z M0,20 H24 V24 H0 Z";
+        public const string GerenciarLinhas = "M0,0 H24 V4 H0 Z M0,10 H24 V14 H0 Z M0,20 H24 V24 H0 Z";
         public const string VoltarIcon = "M12,0 L0,12 L12,24 L12,16 L24,16 L24,8 L12,8 Z";
         public const string PlayIcon = "M0,0 L20,12 L0,24 Z";
         public const string StopIcon = "M0,0 H24 V24 H0 Z";

@@ -132,7 +132,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Apresentacao
                     try
                     {
                         using var logger = ServiceProviderCore.ServiceProvider.GetService<ILogger>();
-                        var mensagemEnviadaEFechamentoExecutado = logger is not null && await logger.FecharEEnviarLogsAsync() == true;
+                        var mensagemEnviadaEFechamentoExecutado = logger is not null && await logger.FecharEEnviarLogsAsync();
 
                         if (mensagemEnviadaEFechamentoExecutado)
                         {

@@ -543,7 +543,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Apresentacao.Compon
             {
                 BorderTravarVisible = true;
 
-                object result = (await DialogHost.Show(DialogType.ConfirmationPopup, new PopupConfigParams()
+                object result = await DialogHost.Show(DialogType.ConfirmationPopup, new PopupConfigParams()
                 {
                     TitleText = StringsNavegacao.MarcarPontoA,
                     ContentTextForeground = Avalonia.Media.Brushes.White,
@@ -559,7 +559,7 @@ namespace Solribex.Maquina.Controladores.AplicativoNavegacao.Apresentacao.Compon
                     ButtonTextFontSize = 22,
                     YesButtonText = StringsNavegacao.Sim,
                     NoButtonText = StringsNavegacao.Nao,
-                }, "PopupConfirmacao").WithSync());
+                }, "PopupConfirmacao").WithSync();
 
                 BorderTravarVisible = false;
 

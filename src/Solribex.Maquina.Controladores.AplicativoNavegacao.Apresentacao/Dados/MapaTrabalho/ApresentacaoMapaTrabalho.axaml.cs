@@ -44,7 +44,7 @@ public partial class ApresentacaoMapaTrabalho : UserControl<ModeloApresentacaoMa
    private void SelectingLegenda_OnSelectionChanged(object? sender, SelectionChangedEventArgs e)
    {
       if (sender is not VComboBox comboBox) return;
-      if (comboBox.SelectedItem is not string selectedItem) return;
+      if (comboBox.SelectedItem is not string) return;
       
       // Chama os métodos assíncronos sem bloquear a thread da UI
       ModeloApresentacao.TaskAlterarSensor().NoSync();
@@ -54,7 +54,7 @@ public partial class ApresentacaoMapaTrabalho : UserControl<ModeloApresentacaoMa
    private void SelectingSensor_OnSelectionChanged(object? sender, SelectionChangedEventArgs e)
    {
       if (sender is not VComboBox comboBox) return;
-      if (comboBox.SelectedItem is not string selectedItem) return;
+      if (comboBox.SelectedItem is not string) return;
       
       // Chama os métodos assíncronos sem bloquear a thread da UI
       ModeloApresentacao.TaskAlterarSensor().NoSync();

@@ -28,7 +28,7 @@ public partial class ApresentacaoConfiguracaoVeiculoGuia
 
         return new Border
         {
-            Background = new ImmutableSolidColorBrush(4279242768U),
+            Background = new ImmutableSolidColorBrush(0xFF101010),
             CornerRadius = new CornerRadius(12.0),
             Height = 566.0,
             Width = 1008.0,
@@ -53,28 +53,28 @@ public partial class ApresentacaoConfiguracaoVeiculoGuia
                             StartPoint = new RelativePoint(0.0, 0.0, RelativeUnit.Relative),
                             GradientStops =
                             {
-                                new GradientStop(Color.FromUInt32(16777215U), 0.0),
-                                new GradientStop(Color.FromUInt32(4284343551U), 1.0)
+                                new GradientStop(Colors.Transparent, 0.0),
+                                new GradientStop(Color.FromUInt32(0xFF5DE4FF), 1.0)
                             }
                         },
                         Child = new TextBlock
                         {
                             FontSize = 40.0,
                             FontWeight = FontWeight.Medium,
-                            Foreground = new ImmutableSolidColorBrush(4284343551U),
+                            Foreground = new ImmutableSolidColorBrush(0xFF5DE4FF),
                             HorizontalAlignment = HorizontalAlignment.Left,
                             Margin = new Thickness(18.0, 0.0, 0.0, 0.0),
                             Text = StringsNavegacao.ImportarArquivos,
                             VerticalAlignment = VerticalAlignment.Center
                         }
                     },
-                    CriarIconeArquivo(2, "/../Assets/Line.png", 21.31, 39.32, baseAssets),
+                    CriarIconeArquivo(2, "/Assets/Line.png", 21.31, 39.32, baseAssets),
                     CriarSelecaoArquivo(2,
                         "BaseViewModel.ImportarArquivos.NomeArquivoGuia",
                         "BaseViewModel.ImportarArquivos.SelecionarArquivoGuiaCommand",
                         "BaseViewModel.ImportarArquivos.ArquivoGuiaSelecionado",
                         "BaseViewModel.ImportarArquivos.RemoverArquivoGuiaCommand"),
-                    CriarIconeArquivo(4, "/../Assets/WorkIcons.png", 56.0, 56.0, baseAssets),
+                    CriarIconeArquivo(4, "/Assets/WorkIcons.png", 56.0, 56.0, baseAssets),
                     CriarSelecaoArquivo(4,
                         "BaseViewModel.ImportarArquivos.NomeArquivoTrabalho",
                         "BaseViewModel.ImportarArquivos.SelecionarArquivoTrabalhoCommand",
@@ -95,11 +95,11 @@ public partial class ApresentacaoConfiguracaoVeiculoGuia
                         VBorderThickness = new Thickness(2.0),
                         VCornerRadius = new CornerRadius(100.0),
                         VFontSize = 32.0,
-                        VNormalBackground = new ImmutableSolidColorBrush(16777215U),
-                        VNormalBorderBrush = new ImmutableSolidColorBrush(4288544255U),
-                        VNormalForeground = new ImmutableSolidColorBrush(4288544255U),
-                        VPressedBackground = new ImmutableSolidColorBrush(4282627803U),
-                        VPressedForeground = new ImmutableSolidColorBrush(4278190080U),
+                        VNormalBackground = new ImmutableSolidColorBrush(Colors.Transparent),
+                        VNormalBorderBrush = new ImmutableSolidColorBrush(0xFF9DFDFF),
+                        VNormalForeground = new ImmutableSolidColorBrush(0xFF9DFDFF),
+                        VPressedBackground = new ImmutableSolidColorBrush(0xFF43B6DB),
+                        VPressedForeground = new ImmutableSolidColorBrush(Colors.Black),
                         VText = StringsNavegacao.Fechar,
                         VTextHorizontalAlignment = HorizontalAlignment.Center,
                         VTextVerticalAlignment = VerticalAlignment.Center,
@@ -116,10 +116,10 @@ public partial class ApresentacaoConfiguracaoVeiculoGuia
                         Margin = new Thickness(0.0, 0.0, 24.0, 0.0),
                         VCornerRadius = new CornerRadius(100.0),
                         VFontSize = 32.0,
-                        VNormalBackground = new ImmutableSolidColorBrush(4284343551U),
-                        VNormalForeground = new ImmutableSolidColorBrush(4278190080U),
-                        VPressedBackground = new ImmutableSolidColorBrush(4282627803U),
-                        VPressedForeground = new ImmutableSolidColorBrush(4278190080U),
+                        VNormalBackground = new ImmutableSolidColorBrush(0xFF5DE4FF),
+                        VNormalForeground = new ImmutableSolidColorBrush(Colors.Black),
+                        VPressedBackground = new ImmutableSolidColorBrush(0xFF43B6DB),
+                        VPressedForeground = new ImmutableSolidColorBrush(Colors.Black),
                         VText = StringsNavegacao.Carregar,
                         VTextHorizontalAlignment = HorizontalAlignment.Center,
                         VTextVerticalAlignment = VerticalAlignment.Center,
@@ -145,7 +145,7 @@ public partial class ApresentacaoConfiguracaoVeiculoGuia
         using var imagem = AssetLoader.Open(new Uri(caminhoImagem, UriKind.Relative), baseAssets);
         return new Border
         {
-            BorderBrush = new ImmutableSolidColorBrush(4284343551U),
+            BorderBrush = new ImmutableSolidColorBrush(0xFF5DE4FF),
             BorderThickness = new Thickness(3.0),
             CornerRadius = new CornerRadius(16.0),
             [Grid.ColumnProperty] = 0,
@@ -168,7 +168,7 @@ public partial class ApresentacaoConfiguracaoVeiculoGuia
     {
         return new Border
         {
-            BorderBrush = new ImmutableSolidColorBrush(4284343551U),
+            BorderBrush = new ImmutableSolidColorBrush(0xFF5DE4FF),
             BorderThickness = new Thickness(1.0),
             CornerRadius = new CornerRadius(8.0),
             [Grid.ColumnProperty] = 2,
@@ -182,7 +182,7 @@ public partial class ApresentacaoConfiguracaoVeiculoGuia
                 {
                     new Border
                     {
-                        BorderBrush = new ImmutableSolidColorBrush(4282627803U),
+                        BorderBrush = new ImmutableSolidColorBrush(0xFF43B6DB),
                         BorderThickness = new Thickness(2.0),
                         CornerRadius = new CornerRadius(8.0),
                         Height = 80.0,
@@ -190,7 +190,7 @@ public partial class ApresentacaoConfiguracaoVeiculoGuia
                         Child = new TextBlock
                         {
                             FontSize = 32.0,
-                            Foreground = new ImmutableSolidColorBrush(uint.MaxValue),
+                            Foreground = new ImmutableSolidColorBrush(Colors.White),
                             HorizontalAlignment = HorizontalAlignment.Left,
                             Margin = new Thickness(10.0, 0.0, 0.0, 0.0),
                             [!TextBlock.TextProperty] = VincularAoGuia(caminhoNome),
@@ -203,17 +203,17 @@ public partial class ApresentacaoConfiguracaoVeiculoGuia
                         CornerRadius = new CornerRadius(15.0),
                         Height = 80.0,
                         VBorderThickness = new Thickness(0.0),
-                        VCheckedBackground1 = new ImmutableSolidColorBrush(4285988254U),
-                        VCheckedBackground2 = new ImmutableSolidColorBrush(4285988254U),
+                        VCheckedBackground1 = new ImmutableSolidColorBrush(0xFF76FD9E),
+                        VCheckedBackground2 = new ImmutableSolidColorBrush(0xFF76FD9E),
                         [!VStatusButton.VCheckedIconProperty] = new DynamicResourceExtension("Checked"),
-                        VCheckedIconForeground = new ImmutableSolidColorBrush(4278190080U),
+                        VCheckedIconForeground = new ImmutableSolidColorBrush(Colors.Black),
                         VIconHeight = 35.0,
                         VIconWidth = 35.0,
                         [!VStatusButton.VIsCheckedProperty] = VincularAoGuia(caminhoSelecionado, BindingMode.OneWay),
-                        VUncheckedBackground1 = new ImmutableSolidColorBrush(4284343551U),
-                        VUncheckedBackground2 = new ImmutableSolidColorBrush(4284343551U),
+                        VUncheckedBackground1 = new ImmutableSolidColorBrush(0xFF5DE4FF),
+                        VUncheckedBackground2 = new ImmutableSolidColorBrush(0xFF5DE4FF),
                         [!VStatusButton.VUncheckedIconProperty] = new DynamicResourceExtension("Mais"),
-                        VUncheckedIconForeground = new ImmutableSolidColorBrush(4278190080U),
+                        VUncheckedIconForeground = new ImmutableSolidColorBrush(Colors.Black),
                         Width = 80.0
                     },
                     new VButton
@@ -223,14 +223,14 @@ public partial class ApresentacaoConfiguracaoVeiculoGuia
                         [!InputElement.IsEnabledProperty] = VincularAoGuia(caminhoSelecionado),
                         VBorderThickness = new Thickness(2.0),
                         VCornerRadius = new CornerRadius(16.0),
-                        VIconNormalForeground = new ImmutableSolidColorBrush(4293002771U),
+                        VIconNormalForeground = new ImmutableSolidColorBrush(0xFFE20613),
                         VIconOneHeight = 35.0,
                         VIconOneWidth = 35.0,
-                        VIconPressedForeground = new ImmutableSolidColorBrush(4294943655U),
-                        VNormalBackground = new ImmutableSolidColorBrush(4294943655U),
-                        VNormalBorderBrush = new ImmutableSolidColorBrush(4293002771U),
+                        VIconPressedForeground = new ImmutableSolidColorBrush(0xFFFFA3A7),
+                        VNormalBackground = new ImmutableSolidColorBrush(0xFFFFA3A7),
+                        VNormalBorderBrush = new ImmutableSolidColorBrush(0xFFE20613),
                         [!VButton.VNormalIconOneProperty] = new DynamicResourceExtension("Lixeira"),
-                        VPressedBackground = new ImmutableSolidColorBrush(4293002771U),
+                        VPressedBackground = new ImmutableSolidColorBrush(0xFFE20613),
                         [!VButton.VPressedIconOneProperty] = new DynamicResourceExtension("Lixeira"),
                         Width = 80.0
                     }
